@@ -1,0 +1,9 @@
+namespace UlsGump
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class ColorCombo
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace UlsGump
+{
+	interface IRestartable
+	{
+		/// <summary>
+		/// Restarts the log.
+		/// </summary>
+		void Restart();
+	}
+}

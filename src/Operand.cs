@@ -1,0 +1,11 @@
+namespace UlsGump
+{
+	/// <summary>
+	/// How filter conditions are combined.
+	/// </summary>
+	public enum Operand
+	{
+		And,
+		Or,
+	}
+}
