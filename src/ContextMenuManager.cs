@@ -2,11 +2,6 @@ using System.Collections.Generic;
 
 namespace UlsGump
 {
-  interface IContextMenuProvider
-  {
-
-  }
-
   /// <summary>
   /// Keeps a list of registered context-menu providers; registering and unregistering are
   /// serialized with a private lock.

@@ -6,7 +6,6 @@ using System.IO;
 using System.Text;
 using System.Web.UI;
 using System.Windows.Forms;
-using UlsGump.CoreUtilities;
 using System.Threading;
 
 namespace UlsGump

@@ -12,6 +12,14 @@ namespace UlsGump
 		public int EntryNumber;
 		public string Value;
 		public string ColumnName;
+		/// <summary>
+		/// The column of the cell under the point.
+		/// </summary>
+		public UlsGump.Column.UlsColumn Column;
+		/// <summary>
+		/// The entry of the row under the point.
+		/// </summary>
+		public UlsEntry Entry;
 	}
 	public interface ISupportFieldByPosition
 	{

@@ -1,6 +1,5 @@
 using System.Text;
 using System.Xml;
-using UlsGump.Engine;
 
 
 namespace UlsGump

@@ -9,7 +9,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Threading;
 using System.IO;
-using UlsGump.Sharepoint;
 
 namespace UlsGump
 {

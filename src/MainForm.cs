@@ -1356,7 +1356,7 @@ namespace UlsGump
             string[] files = Directory.GetFiles(Config.MyGumpDirectory, "*." + extension);
             foreach (string file in files)
             {
-                int index = file.LastIndexOf("\\");
+                int index = file.LastIndexOf(Path.DirectorySeparatorChar);
                 // Keeps the text after the last backslash and cuts off the dot and the extension.
                 // For example, "C:\g\errors.ulsfilter" with extension "ulsfilter" gives "errors".
                 // applySelectedFilter and toolStripSelectFormat_SelectedIndexChanged rebuild the
@@ -1929,16 +1929,16 @@ namespace UlsGump
             {
                 LiveUlsEntriesPage.LevelFilterFlags filters = page.LevelFilters;
                 toolStripButtonFltVerboseEx.Enabled = true;
-                toolStripButtonFltVerboseEx.Checked = (filters & UlsGump.GumpPages.LiveUlsEntriesPage.LevelFilterFlags.VerboseEx) != 0;
+                toolStripButtonFltVerboseEx.Checked = (filters & UlsGump.LiveUlsEntriesPage.LevelFilterFlags.VerboseEx) != 0;
 
                 toolStripButtonFltVerbose.Enabled = true;
-                toolStripButtonFltVerbose.Checked = (filters & UlsGump.GumpPages.LiveUlsEntriesPage.LevelFilterFlags.Verbose) != 0;
+                toolStripButtonFltVerbose.Checked = (filters & UlsGump.LiveUlsEntriesPage.LevelFilterFlags.Verbose) != 0;
 
                 toolStripButtonFltMedium.Enabled = true;
-                toolStripButtonFltMedium.Checked = (filters & UlsGump.GumpPages.LiveUlsEntriesPage.LevelFilterFlags.Medium) != 0;
+                toolStripButtonFltMedium.Checked = (filters & UlsGump.LiveUlsEntriesPage.LevelFilterFlags.Medium) != 0;
 
                 toolStripButtonFltHigh.Enabled = true;
-                toolStripButtonFltHigh.Checked = (filters & UlsGump.GumpPages.LiveUlsEntriesPage.LevelFilterFlags.High) != 0;
+                toolStripButtonFltHigh.Checked = (filters & UlsGump.LiveUlsEntriesPage.LevelFilterFlags.High) != 0;
             }
             else
             {
@@ -2054,7 +2054,7 @@ namespace UlsGump
         /// Creates an entry list tab for the pump. The page is added (and activated) before
         /// Initialize applies the filter, and it is started immediately.
         /// </summary>
-        private LiveUlsEntriesPage AddEntryListGump(Pump pump, UlsGump.Addin.FilterGroup filter, Nullable<TabColor> color)
+        private LiveUlsEntriesPage AddEntryListGump(Pump pump, UlsGump.FilterGroup filter, Nullable<TabColor> color)
         {
             if (color == null)
             {
@@ -2123,7 +2123,7 @@ namespace UlsGump
                 {
                     bool useRow = RegistryConfig.GetValue("Options", "HighlightEntireRow", false);
 
-                    canHighlight.SmartHighlightMethod = useRow ? SmartHighlightMethod.HighlightRow : SmartHighlightMethod.HighlightColumn;
+                    canHighlight.SmartHighlightMethod = useRow ? SmartHighlightMethod.FullRow : SmartHighlightMethod.Column;
                 }
                 else
                 {
@@ -3562,10 +3562,10 @@ namespace UlsGump
             IHasModifiableFilter gump = this.CurrentGump as IHasModifiableFilter;
             LiveUlsEntriesPage.LevelFilterFlags filters = (gump as LiveUlsEntriesPage).LevelFilters;
 
-            UpdateFilterInGroup(group, "VerboseEx", (filters & UlsGump.GumpPages.LiveUlsEntriesPage.LevelFilterFlags.VerboseEx) != 0);
-            UpdateFilterInGroup(group, "Verbose", (filters & UlsGump.GumpPages.LiveUlsEntriesPage.LevelFilterFlags.Verbose) != 0);
-            UpdateFilterInGroup(group, "Medium", (filters & UlsGump.GumpPages.LiveUlsEntriesPage.LevelFilterFlags.Medium) != 0);
-            UpdateFilterInGroup(group, "High", (filters & UlsGump.GumpPages.LiveUlsEntriesPage.LevelFilterFlags.High) != 0);
+            UpdateFilterInGroup(group, "VerboseEx", (filters & UlsGump.LiveUlsEntriesPage.LevelFilterFlags.VerboseEx) != 0);
+            UpdateFilterInGroup(group, "Verbose", (filters & UlsGump.LiveUlsEntriesPage.LevelFilterFlags.Verbose) != 0);
+            UpdateFilterInGroup(group, "Medium", (filters & UlsGump.LiveUlsEntriesPage.LevelFilterFlags.Medium) != 0);
+            UpdateFilterInGroup(group, "High", (filters & UlsGump.LiveUlsEntriesPage.LevelFilterFlags.High) != 0);
         }
 
         private void ApplyNewLevelFilters()
@@ -3583,7 +3583,7 @@ namespace UlsGump
             filterGump.ResetFilter(group, true);
         }
 
-        private void ResetLevelFilterFlag(UlsGump.GumpPages.LiveUlsEntriesPage.LevelFilterFlags flag)
+        private void ResetLevelFilterFlag(UlsGump.LiveUlsEntriesPage.LevelFilterFlags flag)
         {
             LiveUlsEntriesPage page = this.CurrentGump as LiveUlsEntriesPage;
             if (page == null)
@@ -3598,22 +3598,22 @@ namespace UlsGump
 
         private void toolStripButtonFltVerboseEx_Click(object sender, EventArgs e)
         {
-            ResetLevelFilterFlag(UlsGump.GumpPages.LiveUlsEntriesPage.LevelFilterFlags.VerboseEx);
+            ResetLevelFilterFlag(UlsGump.LiveUlsEntriesPage.LevelFilterFlags.VerboseEx);
         }
 
         private void toolStripButtonFltVerbose_Click(object sender, EventArgs e)
         {
-            ResetLevelFilterFlag(UlsGump.GumpPages.LiveUlsEntriesPage.LevelFilterFlags.Verbose);
+            ResetLevelFilterFlag(UlsGump.LiveUlsEntriesPage.LevelFilterFlags.Verbose);
         }
 
         private void toolStripButtonFltMedium_Click(object sender, EventArgs e)
         {
-            ResetLevelFilterFlag(UlsGump.GumpPages.LiveUlsEntriesPage.LevelFilterFlags.Medium);
+            ResetLevelFilterFlag(UlsGump.LiveUlsEntriesPage.LevelFilterFlags.Medium);
         }
 
         private void toolStripButtonFltHigh_Click(object sender, EventArgs e)
         {
-            ResetLevelFilterFlag(UlsGump.GumpPages.LiveUlsEntriesPage.LevelFilterFlags.High);
+            ResetLevelFilterFlag(UlsGump.LiveUlsEntriesPage.LevelFilterFlags.High);
         }
 
         /// <summary>

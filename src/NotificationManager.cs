@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 namespace UlsGump
 {
-    public delegate void NotificationAddedDelegate(Notification notification);
     
     /// <summary>
     /// Bounded, thread-safe list of notifications. Events are raised outside the lock.

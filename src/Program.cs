@@ -64,7 +64,10 @@ namespace UlsGump
 			// Saves the configuration on exit however the process ends, as long as Main got far
 			// enough to assign it.
 			if (Gumplication.Config != null)
+			{
+				Gumplication.AddinManager.Save();
 				Gumplication.Config.Save();
+			}
 		}
 
 		/// <summary>
@@ -113,6 +116,7 @@ namespace UlsGump
 			config.Load();
 			Gumplication.MainFormWrapper.RealMainForm = new MainForm(Gumplication);
 			Gumplication.Config = config;
+			Gumplication.AddinManager.Load();
 
 
 
@@ -152,7 +156,7 @@ namespace UlsGump
 				// "ulsworkspace" becomes the workspace and the last such one wins. Bare arguments
 				// naming no file are ignored.
 				String nomarg = arg;
-				if (!nomarg.StartsWith("-") && !nomarg.StartsWith("/"))
+				if ((!nomarg.StartsWith("-") && !nomarg.StartsWith("/")) || File.Exists(nomarg))
 				{
 					//what if this is a direct file? not prefixed by anything that
 					//is directed - there is a way to defeat this by actually specifying
@@ -189,6 +193,11 @@ namespace UlsGump
 					if (GetArgValue(nomarg, RealTimeArgument, out val))
 					{
 						m_realTimeLogLocation = val;
+						continue;
+					}
+					if (GetArgValue(nomarg, DebugArgument, out val))
+					{
+						m_isDebug = true;
 						continue;
 					}
 			}

@@ -100,6 +100,7 @@ namespace UlsGump
                     // may hit the file again once the GC has reclaimed the string.
                     weakMessage = m_stringCacheFile.GetReader().ReadString(m_messageLocation, m_messageByteLength, MessageCacheEncoding);
                     m_weakMessage.Target = weakMessage;
+                    m_stringCacheFile.KeepaliveStrings.Add(weakMessage);
                 }
 
                 return weakMessage;

@@ -96,7 +96,7 @@ namespace UlsGump.Addin
       // Append each addins
       foreach( AddinWrapper wrap in this )
       {
-        XmlElement addinElement = XmlUtils.ForceElement( addinsElement, "Addin" );
+        XmlElement addinElement = addinsElement.OwnerDocument.CreateElement( "Addin" );
         wrap.Save( addinElement );
 
         addinsElement.AppendChild( addinElement );

@@ -1,6 +1,6 @@
 using System;
 
-namespace UlsGump.Addin
+namespace UlsGump
 {
 	public class FilterTimeGreaterThanOperation : FilterOperation
 	{

@@ -1,0 +1,32 @@
+using System.IO;
+using Xunit;
+
+namespace UlsGump.Tests
+{
+	public class ProgramTests
+	{
+		[Fact]
+		public void ProcessCommandLineSortsEachKindOfArgument()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "ulsgump-args");
+			Directory.CreateDirectory(dir);
+			string log = Path.Combine(dir, "SRV-20231213-2313.log");
+			string workspace = Path.Combine(dir, "tabs.ulsworkspace");
+			File.WriteAllText(log, "");
+			File.WriteAllText(workspace, "<UlsWorkspace/>");
+
+			Assert.True(Program.ProcessCommandLine(new[] { log, "-file:other.log", "/ulsrt", "-realtime:" + dir, "-debug", workspace, "no-such-file.log" }));
+
+			Assert.Equal(new[] { log, "other.log" }, Program.InitialFiles);
+			Assert.True(Program.ActivateUls);
+			Assert.Equal(dir, Program.RealTimeLogLocation);
+			Assert.True(Program.IsDebug);
+			Assert.Equal(workspace, Program.InitialWorkspace);
+
+			Program.ProcessCommandLine(new string[0]);
+			Assert.Empty(Program.InitialFiles);
+			Assert.False(Program.ActivateUls);
+			Assert.False(Program.IsDebug);
+		}
+	}
+}
