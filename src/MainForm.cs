@@ -2010,7 +2010,7 @@ namespace UlsGump
         {
             get
             {
-                if (this.MainTab.SelectedTab != null)
+                if (this.MainTab.TabCount > 0 && this.MainTab.SelectedTab != null)
                 {
                     return (GumpPage)this.MainTab.SelectedTab;
                 }

@@ -4,10 +4,9 @@ using System.Windows.Forms;
 namespace UlsGump
 {
     /// <summary>
-    /// A ListView for virtual lists whose size changes under them. After VirtualListSize shrinks,
-    /// the native list can still ask (for a tooltip, a repaint or a focus change) for a row that
-    /// no longer exists, and ListView then throws ArgumentOutOfRangeException from its message
-    /// handler. Such a message is dropped; the next update asks again with valid rows.
+    /// A ListView whose virtual list may change size under it. A message about a row that is
+    /// no longer in the list is dropped instead of throwing out of the message loop; the next
+    /// update asks again with valid rows.
     /// </summary>
     public class SafeListView : ListView
     {
@@ -23,7 +22,14 @@ namespace UlsGump
             }
             catch (ArgumentOutOfRangeException)
             {
-                // The row asked for is past the end of the list; there is nothing to show.
+                // After VirtualListSize shrank, the list asked (for a tooltip, a repaint or the
+                // focus) for a row past the new end.
+            }
+            catch (InvalidOperationException) when (VirtualMode && VirtualListSize == 0)
+            {
+                // Mono sizes auto-width columns (-1, -2) from the first row, and with no rows
+                // it enumerates the items, which a virtual list refuses. The layout is redone
+                // once the list has rows.
             }
         }
     }
