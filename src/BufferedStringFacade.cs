@@ -114,34 +114,7 @@ namespace UlsGump
         {
             fixed (char* src = m_buffer)
             {
-                int hash1 = (5381 << 16) + 5381;
-                int hash2 = hash1;
-
-                int c = m_count;
-                int* sp = (int*)(src + m_start);
-
-                for (; c > 0; c -= 2 * 2)
-                {
-                    if (c <= 1)
-                    {
-                        hash1 = ((hash1 << 5) + hash1 + (hash1 >> 27)) ^ *((short*)sp);
-                        break;
-                    }
-                    hash1 = ((hash1 << 5) + hash1 + (hash1 >> 27)) ^ *sp;
-                    if (c <= 2)
-                    {
-                        break;
-                    }
-                    if (c <= 3)
-                    {
-                        hash2 = ((hash2 << 5) + hash2 + (hash2 >> 27)) ^ *((short*)(sp + 1));
-                        break;
-                    }
-                    hash2 = ((hash2 << 5) + hash2 + (hash2 >> 27)) ^ *(sp + 1);
-                    sp += 2;
-                }
-
-                return hash1 + (hash2 * 1566083941);
+                return StringPart.GetHashCode(src + m_start, m_count);
             }
         }
     }

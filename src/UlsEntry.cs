@@ -889,16 +889,27 @@ namespace UlsGump
 
         public override unsafe int GetHashCode()
         {
-            //This is hyper-optimized.
             fixed (char* src = m_string)
+            {
+                return GetHashCode(src + m_start, m_count);
+            }
+        }
+
+        /// <summary>
+        /// The hash of count chars from start, shared with BufferedStringFacade so that equal
+        /// text hashes alike in either.
+        /// </summary>
+        internal static unsafe int GetHashCode(char* start, int count)
+        {
+            //This is hyper-optimized.
             {
                 // This is a two-lane hash that reads two chars at a time as one int, for the range
                 // [m_start, m_start + m_count). Equal slices give equal hashes.
                 int hash1 = (5381 << 16) + 5381;
                 int hash2 = hash1;
 
-                int c = m_count;
-                int* sp = (int*)(src + m_start);
+                int c = count;
+                int* sp = (int*)start;
 
                 for (; c > 0; c -= 2 * 2)
                 {
