@@ -83,6 +83,18 @@ namespace UlsGump
             m_viewer.Restart();
         }
 
+        /// <summary>
+        /// The search's progress dialog takes the focus from the list. Mono does not give it back
+        /// when the dialog closes before it is activated, and keys such as F3 would then reach no
+        /// control, so the list takes the focus again.
+        /// </summary>
+        public override bool Find(FilterBase filter, SearchDirectionHint dir)
+        {
+            bool found = base.Find(filter, dir);
+            m_viewer.SafeListView.Focus();
+            return found;
+        }
+
         public override bool CanStopOnEntry
         {
             get { return true; }

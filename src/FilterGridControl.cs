@@ -205,6 +205,14 @@ namespace UlsGump
     private void grid_CellValuePushed( object sender, DataGridViewCellValueEventArgs e )
     {
       int dgvIndex = e.RowIndex;
+      // Mono raises no NewRowNeeded and adds the next new row itself after this push, so a value
+      // typed into the new row adds its filter here and only the row list is rebuilt.
+      if( dgvIndex == Rows.Count && m_newFilter == null )
+      {
+        this.FilterGroup.Add( CreateNewFieldFilter(), Operand.And );
+        Rows.Clear();
+        RecurseFilters( m_filterGroup, 0 );
+      }
       if( dgvIndex < 0 || dgvIndex >= Rows.Count ) // We can't reach + 1 here
         return;
 

@@ -299,9 +299,9 @@ namespace UlsGump
 
         void Output_AfterEntryProcessed(UlsEntry entry)
         {
-            // Nothing is added once the notification queue is full. The balloon shows only on the
-            // entry that fills it, not on every later match.
-            if (Gumplication.NotificationManager.FilterHolder.Filter != null && Gumplication.NotificationManager.FilterHolder.Fits(entry) && !Gumplication.NotificationManager.IsFull)
+            // Nothing is added once the notification queue is full, or while notifications are
+            // turned off. The balloon shows only on the entry that fills it, not on every later match.
+            if (Gumplication.MainFormWrapper.RealMainForm.ShouldShowNotifications && Gumplication.NotificationManager.FilterHolder.Filter != null && Gumplication.NotificationManager.FilterHolder.Fits(entry) && !Gumplication.NotificationManager.IsFull)
             {
                 Gumplication.NotificationManager.AddIfDoesntExist(new UlsEntryNotification(this, entry));
                 if (Gumplication.NotificationManager.IsFull)

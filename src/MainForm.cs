@@ -1357,7 +1357,7 @@ namespace UlsGump
             foreach (string file in files)
             {
                 int index = file.LastIndexOf(Path.DirectorySeparatorChar);
-                // Keeps the text after the last backslash and cuts off the dot and the extension.
+                // Keeps the text after the last directory separator and cuts off the dot and the extension.
                 // For example, "C:\g\errors.ulsfilter" with extension "ulsfilter" gives "errors".
                 // applySelectedFilter and toolStripSelectFormat_SelectedIndexChanged rebuild the
                 // full path from this name.
@@ -1502,8 +1502,8 @@ namespace UlsGump
             {
                 NotificationManager manager = Gumplication.NotificationManager;
 
-                // If tracking is switched off, the notification is still stored by the manager;
-                // only the balloon and sound are suppressed.
+                // If tracking is switched off, pages add no notifications; one that was still on
+                // its way gets no balloon or sound.
                 if (!trackNotificationsButton.Checked)
                 {
                     return;
@@ -2010,7 +2010,9 @@ namespace UlsGump
         {
             get
             {
-                if (this.MainTab.TabCount > 0 && this.MainTab.SelectedTab != null)
+                // While a tab is being removed, Mono still holds the old selected index, which
+                // may be past the last tab.
+                if (this.MainTab.SelectedIndex >= 0 && this.MainTab.SelectedIndex < this.MainTab.TabCount)
                 {
                     return (GumpPage)this.MainTab.SelectedTab;
                 }
@@ -2846,7 +2848,9 @@ namespace UlsGump
 
                     if (form.RestartFiltering)
                     {
-                        page.Output.Restart();
+                        // The page's Restart also scrolls its list back to the top; a list cut short
+                        // by the output alone stays scrolled past its last entry under Mono.
+                        page.Restart();
                     }
                 }
             }
@@ -3131,8 +3135,8 @@ namespace UlsGump
                             return;
 
                         // mid rounds up. For example, min 0 and max 4 give mid = 0 + 5 / 2 = 2.
-                        // The loop ends on an exact match or when mid lands on a bound, and mid is
-                        // then the entry selected.
+                        // The loop ends on an exact match or when mid lands on a bound, the later
+                        // of the two entries around the time.
                         int mid = min + (max - min + 1) / 2;
 
                         do
@@ -3154,6 +3158,10 @@ namespace UlsGump
                             mid = min + (max - min + 1) / 2;
 
                         } while (mid != max && mid != min);
+
+                        // The earlier of the two entries is taken when it is at least as near.
+                        if (mid > 0 && (dt - collection[mid - 1].Time).Duration() <= (collection[mid].Time - dt).Duration())
+                            mid--;
 
                         entryPage.SelectedIndex = mid;
                     }
@@ -3446,7 +3454,9 @@ namespace UlsGump
                             pump.Add(CreatePumpFromConfig(comConfig.Configs[inputIndex]));
                         }
 
-                        generatedInput = pump;
+                        // A composite left with no input (its files are gone) opens no tab.
+                        if (pump.PumpInputs.Count > 0)
+                            generatedInput = pump;
                     }
                     break;
             }
@@ -3951,6 +3961,12 @@ namespace UlsGump
             group.Add(filter, Operand.And);
             UlsFormat format = new UlsFormat(null, item.ForeColor, item.BackColor, group);
             Program.MainColorCollection.Add(format);
+            // The list keeps built rows in a cache that only its own Refresh drops.
+            EntryListPage entryPage = CurrentPumpGump as EntryListPage;
+            if (entryPage != null)
+            {
+                entryPage.Viewer.Refresh();
+            }
             this.Refresh();
         }
 

@@ -10,6 +10,11 @@ namespace UlsGump
     /// </summary>
     public class SafeListView : ListView
     {
+        /// <summary>
+        /// Set when a layout of the columns was cut short on an empty list.
+        /// </summary>
+        private bool m_layoutLost;
+
         public SafeListView()
         {
         }
@@ -30,6 +35,22 @@ namespace UlsGump
                 // Mono sizes auto-width columns (-1, -2) from the first row, and with no rows
                 // it enumerates the items, which a virtual list refuses. The layout is redone
                 // once the list has rows.
+                m_layoutLost = true;
+            }
+        }
+
+        /// <summary>
+        /// Mono lays the list out again when its size changes while it is shown. Rows that arrive
+        /// while the tab is hidden leave the header as the cut-short layout left it (blank), so
+        /// the layout is redone when the list is shown again.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (m_layoutLost && Visible && VirtualListSize > 0)
+            {
+                m_layoutLost = false;
+                OnSizeChanged(EventArgs.Empty);
             }
         }
     }

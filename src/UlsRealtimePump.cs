@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Threading;
 using System.IO;
+using System.Text;
 using Microsoft.Win32;
 using UlsGump.Addin;
 using UlsGump.Encodings;
@@ -39,7 +40,7 @@ namespace UlsGump
                     try
                     {
                         m_uri = new Uri(m_setup.LogDirectory);
-                        result = "Uls Realtime Logs - " + m_uri.Host + ")";
+                        result = "Uls Realtime Logs - " + (m_uri.IsUnc ? m_uri.Host : m_setup.LogDirectory);
                     }
                     catch
                     {
@@ -270,12 +271,13 @@ To disable this feature, please set the 'Real time feed duration' to '0' in the 
                             readToEnd = false;
                         }
                         DateTime lastReadTime = DateTime.MinValue;
+                        StringBuilder partial = new StringBuilder();
                         // Leaving this loop reopens the file whenever the newest file name
                         // changes.
                         while (!fExit && filename == rtXmlFilename)
                         {
                             long pos = fileStream.Position;
-                            string row = sr.ReadLine();
+                            string row = ReadWholeLine(sr, partial);
                             // A line read from position 0 is the file's header line and is
                             // skipped.
                             if (pos == 0 && row != null)
@@ -332,6 +334,26 @@ To disable this feature, please set the 'Real time feed duration' to '0' in the 
             {
                 FireError(ex);
             }
+        }
+
+        /// <summary>
+        /// Returns the next line once its newline has been written, or null when there is no whole
+        /// line yet; text after the last newline is kept in partial until the rest arrives.
+        /// </summary>
+        private static string ReadWholeLine(StreamReader sr, StringBuilder partial)
+        {
+            int c;
+            while ((c = sr.Read()) != -1)
+            {
+                if (c == '\n')
+                {
+                    string line = partial.ToString().TrimEnd('\r');
+                    partial.Length = 0;
+                    return line;
+                }
+                partial.Append((char)c);
+            }
+            return null;
         }
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace UlsGump.ExcelServer
                 FilterOperation operation = Gumplication.FilterOperationFactoryCollection["Regex Match"].CreateFilterOperation(cid);
                 gump.Output.FilterGroupX.Restrict(cid,
                     Program.Gumplication.Columns.GetColumnByName("Correlation"), operation);
-                gump.Output.Restart();
+                gump.Restart();
             }
         }
 
@@ -91,7 +91,7 @@ namespace UlsGump.ExcelServer
                 FilterOperation operation = Gumplication.FilterOperationFactoryCollection["Regex Match"].CreateFilterOperation(cid);
                 gump.Output.FilterGroupX.Restrict(cid,
                     Program.Gumplication.Columns.GetColumnByName("Correlation"), operation);
-                gump.Output.Restart();
+                gump.Restart();
             }
         }
 
@@ -113,7 +113,7 @@ namespace UlsGump.ExcelServer
                 FilterOperation operation = Gumplication.FilterOperationFactoryCollection["Equals"].CreateFilterOperation(productValue);
                 gump.Output.FilterGroupX.Restrict(productValue,
                     Program.Gumplication.Columns.GetColumnByName("Product"), operation);
-                gump.Output.Restart();
+                gump.Restart();
             }
         }
 
@@ -136,7 +136,7 @@ namespace UlsGump.ExcelServer
                 // text, which hides them from the list.
                 gump.Output.FilterGroupX.Restrict(message,
                     Program.Gumplication.Columns.GetColumnByName("Message"), operation);
-                gump.Output.Restart();
+                gump.Restart();
             }
         }
 
@@ -185,7 +185,7 @@ namespace UlsGump.ExcelServer
             FilterOperation operation = Gumplication.FilterOperationFactoryCollection["Not Contains"].CreateFilterOperation("");
             gump.Output.FilterGroupX.Restrict("50f7b00c",
                 Program.Gumplication.Columns.GetColumnByName("Correlation"), operation);
-            gump.Output.Restart();
+            gump.Restart();
         }
     }
 }

@@ -32,10 +32,14 @@ namespace UlsGump.Tests
 					ui.SetApartmentState(ApartmentState.STA);
 					ui.IsBackground = true;
 					ui.Start();
-					WaitFor(() => failure != null || (Program.Gumplication.MainFormWrapper.RealMainForm != null && Program.Gumplication.MainFormWrapper.RealMainForm.IsHandleCreated));
+					WaitFor(() => failure != null || (Program.Gumplication.MainFormWrapper.RealMainForm != null && Program.Gumplication.MainFormWrapper.RealMainForm.IsHandleCreated && Program.Gumplication.MainFormWrapper.RealMainForm.InvokeRequired));
 					if (failure != null)
 						throw failure;
 					s_form = Program.Gumplication.MainFormWrapper.RealMainForm;
+					// Notifications are off unless a test turns them on: each plays a sound, and on
+					// a machine with no sound card that holds pool threads long enough to stall
+					// loading and refiltering.
+					Ui(() => ((ToolStripButton)Field("trackNotificationsButton")).Checked = false);
 				}
 				return s_form;
 			}
@@ -83,6 +87,7 @@ namespace UlsGump.Tests
 			EntryListPage page = (EntryListPage)Page;
 			WaitFor(() => page.Pump.Input.IsDone && page.Output.Progress >= 1.0);
 			Settle();
+			WaitFor(() => Ui(() => page.Viewer.SafeListView.VirtualListSize == page.Output.EntryCollection.Count + 1));
 			return page;
 		}
 

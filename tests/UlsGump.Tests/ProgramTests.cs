@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 namespace UlsGump.Tests
@@ -23,6 +24,9 @@ namespace UlsGump.Tests
 			Assert.True(Program.IsDebug);
 			Assert.Equal(workspace, Program.InitialWorkspace);
 
+			// ProcessCommandLine keeps the workspace and the live folder of an earlier call.
+			foreach (string field in new[] { "m_initialWorkspace", "m_realTimeLogLocation" })
+				typeof(Program).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			Program.ProcessCommandLine(new string[0]);
 			Assert.Empty(Program.InitialFiles);
 			Assert.False(Program.ActivateUls);

@@ -1,0 +1,391 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using UlsGump.Column;
+using Xunit;
+
+namespace UlsGump.Tests
+{
+	/// <summary>
+	/// The filter and colour-rule jobs: the filter dialog, saved filters, level buttons, restrict by
+	/// entry, time range, quick filters, the format editor, saved formats and quick formatting.
+	/// </summary>
+	public class FilterTests
+	{
+		static EntryListPage OpenLog()
+		{
+			return App.Open(App.WriteLog("FLTEST-20231213-2313.log",
+				App.Line("23:13:01.00", "w3wp.exe (0x1A2B)", "0x0010", "SharePoint Foundation", "General", "aa01", "Medium", "first medium"),
+				App.Line("23:13:02.00", "OWSTIMER.EXE (0x0C0C)", "0x0011", "SharePoint Foundation", "Timer", "aa02", "Critical", "timer critical"),
+				App.Line("23:13:03.00", "w3wp.exe (0x1A2B)", "0x0010", "SharePoint Foundation", "Runtime", "aa03", "Verbose", "verbose detail"),
+				App.Line("23:13:04.00", "w3wp.exe (0x1A2B)", "0x0012", "SharePoint Server", "Runtime", "aa04", "High", "high message"),
+				App.Line("23:13:05.00", "OWSTIMER.EXE (0x0C0C)", "0x0011", "SharePoint Foundation", "Timer", "aa05", "Unexpected", "unexpected thing"),
+				App.Line("23:13:06.00", "w3wp.exe (0x1A2B)", "0x0010", "SharePoint Foundation", "General", "aa06", "Exception", "web exception"),
+				App.Line("23:13:07.00", "powershell.exe (0x0D0D)", "0x0013", "SharePoint Foundation", "Topology", "aa07", "VerboseEx", "verboseex detail"),
+				App.Line("23:13:08.00", "w3wp.exe (0x1A2B)", "0x0010", "SharePoint Foundation", "General", "aa08", "Medium", "last medium")));
+		}
+
+		/// <summary>The given field of every entry the page shows, in order.</summary>
+		static string[] Shown(LiveUlsEntriesPage page, string column)
+		{
+			return App.Ui(() =>
+			{
+				UlsColumn col = Program.Gumplication.Columns.GetColumnByName(column);
+				EntryCollection entries = page.Output.EntryCollection;
+				return Enumerable.Range(0, entries.Count).Select(i => entries[i].GetField(col)).ToArray();
+			});
+		}
+
+		static void WaitRefiltered(LiveUlsEntriesPage page)
+		{
+			App.WaitFor(() => page.Output.Progress >= 1.0);
+			App.Settle();
+		}
+
+		/// <summary>The back colour the list draws for the given column of a row.</summary>
+		static Color CellBack(EntryListPage page, int row, string column)
+		{
+			return App.Ui(() =>
+			{
+				ListView list = page.Viewer.SafeListView;
+				int index = list.Columns.Cast<ColumnHeader>().First(c => ((UlsColumn)c.Tag).Name == column).Index;
+				return list.Items[row].SubItems[index].BackColor;
+			});
+		}
+
+		static T Private<T>(object owner, string field)
+		{
+			return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+		}
+
+		static void SelectInList(string combo, string name)
+		{
+			App.Ui(() =>
+			{
+				ToolStripComboBox box = (ToolStripComboBox)App.Field(combo);
+				box.SelectedIndex = box.Items.IndexOf(name);
+			});
+		}
+
+		[Fact]
+		public void ModifyFilterAppliesTheGridsRowsAndClearFiltersBringsAllBack()
+		{
+			EntryListPage page = OpenLog();
+			try
+			{
+				foreach (string level in new[] { "Critical", "NoSuchLevel" })
+				{
+					// What the user types into the grid's new row, pushed cell by cell as the grid does.
+					FilterGroup group = App.Ui(() =>
+					{
+						using (FilterForm form = new FilterForm())
+						{
+							form.FilterGridControl.FilterGroup = page.GetFilter().Clone() as FilterGroup;
+							form.NewPageOptionEnabled = false;
+							form.RestartFiltering = true;
+							DataGridView grid = Private<DataGridView>(form.FilterGridControl, "grid");
+							grid.Rows[grid.NewRowIndex].Cells[0].Value = "Level";
+							grid.Rows[0].Cells[1].Value = "Equals";
+							grid.Rows[0].Cells[2].Value = level;
+							return form.FilterGridControl.FilterGroup;
+						}
+					});
+					App.Call("UpdateFilterGroupByLevelFilter", group);
+					App.Ui(() => page.ResetFilter(group, true));
+					WaitRefiltered(page);
+
+					if (level == "Critical")
+						Assert.Equal(new[] { "Critical" }, Shown(page, "Level"));
+					else
+						Assert.Empty(Shown(page, "Level"));
+
+					App.Click("toolStripMenuItem1");
+					WaitRefiltered(page);
+					Assert.Equal(8, Shown(page, "Level").Length);
+				}
+			}
+			finally
+			{
+				App.CloseAllTabs();
+			}
+		}
+
+		[Fact]
+		public void ChoosingASavedFilterInTheToolbarListAppliesIt()
+		{
+			string file = Path.Combine(Config.MyGumpDirectory, "fltest-only-critical.ulsfilter");
+			File.WriteAllText(file, "<FilterFile><FilterGroup>" +
+				"<FilterContainer Operand=\"Or\"><FieldFilter Column=\"Level\" Operation=\"Equals\" Text=\"Critical\" /></FilterContainer>" +
+				"<FilterContainer Operand=\"Or\"><FieldFilter Column=\"Level\" Operation=\"Equals\" Text=\"Assert\" /></FilterContainer>" +
+				"</FilterGroup></FilterFile>");
+			EntryListPage page = OpenLog();
+			try
+			{
+				App.Call("GetListing", App.Field("toolStripSelectFilter"), "ulsfilter");
+				SelectInList("toolStripSelectFilter", "fltest-only-critical");
+				WaitRefiltered(page);
+
+				Assert.Equal(new[] { "aa02" }, Shown(page, "EventID"));
+			}
+			finally
+			{
+				File.Delete(file);
+				// A filter chosen in the list also applies to every tab opened later.
+				App.Ui(() => ((ToolStripComboBox)App.Field("toolStripSelectFilter")).SelectedIndex = -1);
+				App.Call("GetListing", App.Field("toolStripSelectFilter"), "ulsfilter");
+				App.CloseAllTabs();
+			}
+		}
+
+		[Fact]
+		public void TurningOffTheVerboseButtonHidesVerboseEntries()
+		{
+			EntryListPage page = OpenLog();
+			try
+			{
+				App.Click("toolStripButtonFltVerbose");
+				WaitRefiltered(page);
+				Assert.Equal(new[] { "Medium", "Critical", "High", "Unexpected", "Exception", "VerboseEx", "Medium" }, Shown(page, "Level"));
+
+				App.Click("toolStripButtonFltVerbose");
+				WaitRefiltered(page);
+				Assert.Contains("Verbose", Shown(page, "Level"));
+			}
+			finally
+			{
+				App.CloseAllTabs();
+			}
+		}
+
+		[Fact]
+		public void ShowErrorsOnlyLeavesTheErrorLevels()
+		{
+			EntryListPage page = OpenLog();
+			try
+			{
+				App.Click("showErrosOnlyToolStripMenuItem");
+				WaitRefiltered(page);
+
+				Assert.Equal(new[] { "Critical", "Unexpected", "Exception" }, Shown(page, "Level"));
+			}
+			finally
+			{
+				App.CloseAllTabs();
+			}
+		}
+
+		/// <summary>
+		/// The dialog as the user leaves it: the entry's fields with only Process picked. Then what
+		/// RestrictPage does on OK.
+		/// </summary>
+		static LiveUlsEntriesPage RestrictByProcess(LiveUlsEntriesPage page, int row, bool newTab)
+		{
+			LiveUlsEntriesPage result = App.Ui(() =>
+			{
+				using (RestrictByEntryForm form = new RestrictByEntryForm())
+				{
+					form.UlsEntry = page.Output.EntryCollection[row];
+					form.OpenInNewTab = newTab;
+					form.RestartFiltering = true;
+					List<FilterEntryControl> fields = Private<List<FilterEntryControl>>(form, "m_fieldControls");
+					Assert.DoesNotContain(fields, f => f.IsChecked);
+					fields.First(f => f.Column.Name == "Process").IsChecked = true;
+
+					FilterGroup filter = page.Output.FilterGroupX;
+					LiveUlsEntriesPage target = page;
+					if (form.OpenInNewTab)
+					{
+						filter = filter.Clone();
+						target = (LiveUlsEntriesPage)App.Call("AddEntryListGump", page.Pump, filter, page.TabColor);
+					}
+					form.ApplyToFilter(filter);
+					if (form.RestartFiltering)
+						target.Restart();
+					return target;
+				}
+			});
+			WaitRefiltered(result);
+			return result;
+		}
+
+		[Fact]
+		public void FilterAndNewPageByThisItemWithProcessPickedKeepThatProcess()
+		{
+			EntryListPage page = OpenLog();
+			try
+			{
+				LiveUlsEntriesPage newPage = RestrictByProcess(page, 1, true);
+				Assert.NotSame(page, newPage);
+				Assert.Equal(new[] { "aa02", "aa05" }, Shown(newPage, "EventID"));
+				Assert.Equal(8, Shown(page, "EventID").Length);
+
+				App.Ui(() => App.Form.MainTab.SelectedIndex = 0);
+				RestrictByProcess(page, 0, false);
+				Assert.Equal(new[] { "aa01", "aa03", "aa04", "aa06", "aa08" }, Shown(page, "EventID"));
+			}
+			finally
+			{
+				App.CloseAllTabs();
+			}
+		}
+
+		[Fact]
+		public void FilterByTheTimeRangeOfTwoSelectedEntriesKeepsTheEntriesBetween()
+		{
+			EntryListPage page = OpenLog();
+			try
+			{
+				App.Ui(() => page.Viewer.SetSelection(new[] { 4, 1 }));
+				App.Click("filterByThisTimeRangeToolStripMenuItem");
+				WaitRefiltered(page);
+
+				Assert.Equal(new[] { "aa02", "aa03", "aa04", "aa05" }, Shown(page, "EventID"));
+			}
+			finally
+			{
+				App.CloseAllTabs();
+			}
+		}
+
+		[Fact]
+		public void QuickFilterHideOnACategoryHidesIt()
+		{
+			EntryListPage page = OpenLog();
+			try
+			{
+				App.Ui(() => page.SelectedIndex = 0);
+				App.Call("quickFilterHideToolStripMenuItem_DropDownOpening", null, EventArgs.Empty);
+				App.Ui(() =>
+				{
+					ToolStripMenuItem hide = (ToolStripMenuItem)App.Field("quickFilterHideToolStripMenuItem");
+					hide.DropDownItems.OfType<QuickFilterMenuItem>().First(i => i.Column.Name == "Category").PerformClick();
+				});
+				WaitRefiltered(page);
+
+				Assert.Equal(new[] { "Timer", "Runtime", "Runtime", "Timer", "Topology" }, Shown(page, "Category"));
+			}
+			finally
+			{
+				App.CloseAllTabs();
+			}
+		}
+
+		[Fact]
+		public void ColourRuleAddedInTheEditorColoursItsEntriesAndIsThereAfterARestart()
+		{
+			string file = Path.Combine(Config.MyGumpDirectory, Config.DefaultFormattingFile);
+			string earlier = File.Exists(file) ? File.ReadAllText(file) : null;
+			EntryListPage page = OpenLog();
+			try
+			{
+				App.Ui(() =>
+				{
+					using (FormatCollectionEditorForm form = new FormatCollectionEditorForm())
+					{
+						form.Formats = Program.MainColorCollection.Clone();
+						FilterGroup group = new FilterGroup();
+						group.Add(new FieldFilter("Timer", Program.Gumplication.Columns.GetColumnByName("Category")), Operand.And);
+						form.Formats.Add(new UlsFormat((UlsColumn)null, null, Color.Aqua, group));
+						// Save As with the name the dialog offers, then OK.
+						Utils.SaveFormatFile(file, form.Formats);
+						App.Call("ResetFormats", form.Formats);
+					}
+				});
+				Assert.Equal(Color.Aqua, CellBack(page, 4, "Message"));
+				Assert.NotEqual(Color.Aqua, CellBack(page, 0, "Message"));
+
+				// A restart reads the default rules again.
+				App.Ui(() => typeof(Program).GetMethod("SetupDefaultFormatting", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
+				Assert.Contains(Program.MainColorCollection, f => f.BackColor == Color.Aqua && f.FilterGroup.ToString().Contains("Timer"));
+			}
+			finally
+			{
+				if (earlier == null)
+					File.Delete(file);
+				else
+					File.WriteAllText(file, earlier);
+				App.Ui(() => typeof(Program).GetMethod("SetupDefaultFormatting", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
+				App.CloseAllTabs();
+			}
+		}
+
+		[Fact]
+		public void SavedFormatInTheListAppliesAndClearFormattingRemovesAllColours()
+		{
+			string file = Path.Combine(Config.MyGumpDirectory, "fltest-critical-red.ulsformat");
+			File.WriteAllText(file, "<FormatFile><FormatCollection>" +
+				"<Format BackColor=\"Red\" ForeColor=\"White\"><FilterContainer><FilterGroup>" +
+				"<FilterContainer Operand=\"And\"><FieldFilter Column=\"Level\" Operation=\"Equals\" Text=\"Critical\" /></FilterContainer>" +
+				"</FilterGroup></FilterContainer></Format>" +
+				"</FormatCollection></FormatFile>");
+			UlsFormatCollection before = App.Ui(() => Program.MainColorCollection.Clone());
+			EntryListPage page = OpenLog();
+			try
+			{
+				App.Call("GetListing", App.Field("toolStripSelectFormat"), "ulsformat");
+				SelectInList("toolStripSelectFormat", "fltest-critical-red");
+				Assert.Equal(Color.Red, CellBack(page, 1, "Level"));
+				Assert.Equal(1, Program.MainColorCollection.Count);
+
+				App.Click("clearFormattingToolStripMenuItem");
+				Assert.Equal(0, Program.MainColorCollection.Count);
+				Assert.NotEqual(Color.Red, CellBack(page, 1, "Level"));
+			}
+			finally
+			{
+				File.Delete(file);
+				App.Call("GetListing", App.Field("toolStripSelectFormat"), "ulsformat");
+				App.Call("ResetFormats", before);
+				App.CloseAllTabs();
+			}
+		}
+
+		[Fact]
+		public void QuickFormattingColoursAColumnClearsItAndFormatsByTheClickedCell()
+		{
+			UlsFormatCollection before = App.Ui(() => Program.MainColorCollection.Clone());
+			EntryListPage page = OpenLog();
+			try
+			{
+				// Auto Color Column > Category, with one row selected.
+				App.Ui(() => page.SelectedIndex = 0);
+				ToolStripItem category = App.Ui(() => ((ToolStripMenuItem)App.Field("autoColorColumnToolStripMenuItem")).DropDownItems
+					.Cast<ToolStripItem>().First(i => ((UlsColumn)i.Tag).Name == "Category"));
+				App.Call("autoColorColumnClicked", category, EventArgs.Empty);
+				Color general = CellBack(page, 0, "Category");
+				Assert.Equal(general, CellBack(page, 5, "Category"));
+				Assert.NotEqual(general, CellBack(page, 1, "Category"));
+				Assert.NotEqual(App.Ui(() => page.Viewer.SafeListView.BackColor), general);
+
+				App.Click("clearAllQuickFormattingToolStripMenuItem");
+				Assert.Equal(CellBack(page, 2, "Category"), CellBack(page, 0, "Category"));
+
+				// Quick Formatting opened over the Category cell of the Timer row, then the yellow swatch.
+				App.Ui(() =>
+				{
+					ListView list = page.Viewer.SafeListView;
+					int index = list.Columns.Cast<ColumnHeader>().First(c => ((UlsColumn)c.Tag).Name == "Category").Index;
+					Rectangle cell = list.Items[1].SubItems[index].Bounds;
+					typeof(MainForm).GetField("m_entryMenuOpenedOnControl", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(App.Form, list);
+					typeof(MainForm).GetField("m_entryMenuOpenedOnPoint", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(App.Form, new Point(cell.X + 2, cell.Y + cell.Height / 2));
+				});
+				App.Call("quickFormattingToolStripMenuItem_DropDownOpening", null, EventArgs.Empty);
+				Assert.Equal("Format when Category is Timer", App.Ui(() => ((ToolStripItem)App.Field("formatByColumnToolStripMenuItem")).Text));
+				ToolStripItem yellow = App.Ui(() => ((ContextMenuStrip)App.Field("colorDropDown")).Items.Cast<ToolStripItem>().First(i => (Color)i.Tag == Color.Yellow));
+				App.Call("ColorMenuItem_Click", yellow, EventArgs.Empty);
+
+				Assert.Equal(Color.Yellow, CellBack(page, 4, "Message"));
+				Assert.NotEqual(Color.Yellow, CellBack(page, 0, "Message"));
+			}
+			finally
+			{
+				App.Call("ResetFormats", before);
+				App.CloseAllTabs();
+			}
+		}
+	}
+}

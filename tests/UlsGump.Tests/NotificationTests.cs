@@ -1,0 +1,97 @@
+using System.Reflection;
+using Xunit;
+
+namespace UlsGump.Tests
+{
+	public class NotificationTests
+	{
+		static NotificationManager Manager
+		{
+			get { return Program.Gumplication.NotificationManager; }
+		}
+
+		/// <summary>Puts back the filter Program.Main sets at start (Level Assert or Critical).</summary>
+		static void DefaultFilter()
+		{
+			typeof(Program).GetMethod("SetupDefaultNotifications", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+		}
+
+		[Fact]
+		public void OpeningALogNotifiesEachAssertAndCriticalEntryAndActivationSelectsIt()
+		{
+			App.Ui(() => { DefaultFilter(); Manager.Clear(); ((System.Windows.Forms.ToolStripButton)App.Field("trackNotificationsButton")).Checked = true; });
+			string log = App.WriteLog("notify-three.log",
+				App.Line("00:00:01.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "Medium", "Request started"),
+				App.Line("00:00:02.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "Critical", "First critical"),
+				App.Line("00:00:03.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "Verbose", "Detail"),
+				App.Line("00:00:04.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "Assert", "An assert"),
+				App.Line("00:00:05.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "High", "High one"),
+				App.Line("00:00:06.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "Critical", "Second critical"));
+			try
+			{
+				EntryListPage page = App.Open(log);
+
+				Notification[] notifications = Manager.Copy();
+				Assert.Equal(3, notifications.Length);
+				Assert.Equal(new[] { "First critical", "An assert", "Second critical" },
+					System.Array.ConvertAll(notifications, n => ((UlsEntryNotification)n).Entry.Message));
+				Assert.Equal("notify-three.log", notifications[1].Source);
+
+				// What the list's Enter/double-click and "Bookmark & Clear" do for an item.
+				App.Ui(() => notifications[1].Activate());
+				Assert.Equal(3, App.Ui(() => page.SelectedIndex));
+				Assert.Same(page, App.Page);
+				App.Ui(() => notifications[1].Bookmark());
+				Assert.True(page.Output.EntryCollection[3].IsBookmarked);
+
+				// The pump's shutdown takes its notifications out of the list.
+				App.CloseAllTabs();
+				App.Settle();
+				Assert.Equal(0, Manager.Count);
+			}
+			finally
+			{
+				App.CloseAllTabs();
+				App.Ui(() => { Manager.Clear(); ((System.Windows.Forms.ToolStripButton)App.Field("trackNotificationsButton")).Checked = false; });
+			}
+		}
+
+		[Fact]
+		public void ShowNotificationsOffKeepsTheBalloonAwayAndIsRemembered()
+		{
+			string log = App.WriteLog("notify-one.log",
+				App.Line("00:00:01.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "Medium", "Request started"),
+				App.Line("00:00:02.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "Critical", "Only critical"));
+			System.Windows.Forms.ToolStripButton button = (System.Windows.Forms.ToolStripButton)App.Field("trackNotificationsButton");
+			int balloons = 0;
+			System.EventHandler shown = (s, e) => balloons++;
+			App.Ui(() => { DefaultFilter(); Manager.Clear(); App.Form.notifyIcon.BalloonTipShown += shown; });
+			if (!App.Ui(() => button.Checked))
+				App.Click("trackNotificationsButton");
+			try
+			{
+				App.Open(log);
+				Assert.Equal(1, Manager.Count);
+				Assert.Equal(1, balloons);
+				App.CloseAllTabs();
+				App.Ui(() => Manager.Clear());
+
+				// Off: saved for the next start; no notification and no balloon.
+				App.Click("trackNotificationsButton");
+				Assert.False(App.Ui(() => button.Checked));
+				Assert.False(RegistryConfig.GetValue(RegistryConfig.Options.Key, RegistryConfig.Options.NotificationsEnabledValue, true));
+				App.Open(log);
+				Assert.Equal(0, Manager.Count);
+				Assert.Equal(1, balloons);
+			}
+			finally
+			{
+				if (!App.Ui(() => button.Checked))
+					App.Click("trackNotificationsButton");
+				App.Ui(() => button.Checked = false);
+				App.CloseAllTabs();
+				App.Ui(() => { Manager.Clear(); App.Form.notifyIcon.BalloonTipShown -= shown; });
+			}
+		}
+	}
+}
