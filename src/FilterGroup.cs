@@ -201,10 +201,19 @@ namespace UlsGump
         #region Explicit filtering
         /// <summary>
         /// Inserting at the front with And means the new filter must hold as well as everything
-        /// that follows it.
+        /// that follows it. Since Fits lets the next Or end the reach of an And, a group that
+        /// holds an Or is first moved into one child group.
         /// </summary>
         public void Restrict(FilterBase filter)
         {
+            if (m_list.Exists(pair => pair.Operand == Operand.Or))
+            {
+                FilterGroup all = new FilterGroup();
+                m_list.ForEach(all.Add);
+                m_list.Clear();
+                Add(all, Operand.And);
+            }
+
             Insert(0, filter, Operand.And);
         }
 

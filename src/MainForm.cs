@@ -3545,7 +3545,7 @@ namespace UlsGump
 
         /// <summary>
         /// reset = true means the level is shown, so its Not Equals filter is removed. reset =
-        /// false means it is hidden, so the filter is added (with And) unless it is already there.
+        /// false means it is hidden, so the filter restricts the group unless it is already there.
         /// Calling it twice with the same arguments changes nothing.
         /// </summary>
         private void UpdateFilterInGroup(FilterGroup group, string name, Boolean reset)
@@ -3559,7 +3559,7 @@ namespace UlsGump
             else if (!reset && existFilter == null)
             {
                 FieldFilter filter = new FieldFilter(name, Program.Gumplication.Columns.GetColumnByName("Level"), Program.Gumplication.FilterOperationFactoryCollection["Not Equals"].CreateFilterOperation(name));
-                group.Add(filter, Operand.And);
+                group.Restrict(filter);
             }
         }
 

@@ -58,6 +58,12 @@ namespace UlsGump.ExcelServer
             this.excelServerGroup.Size = new System.Drawing.Size(179, 22);
             this.excelServerGroup.Text = "Excel Server";
             // 
+            // filterByThisUserMenuItem
+            // 
+            this.filterByThisUserMenuItem.Name = "filterByThisUserMenuItem";
+            this.filterByThisUserMenuItem.Size = new System.Drawing.Size(255, 22);
+            this.filterByThisUserMenuItem.Text = "Filter By This &User";
+            // 
             // filterByThisRequstMenuItem
             // 
             this.filterByThisRequstMenuItem.Name = "filterByThisRequstMenuItem";

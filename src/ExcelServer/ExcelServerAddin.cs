@@ -21,6 +21,7 @@ namespace UlsGump.ExcelServer
         public ExcelServerAddin()
         {
             this.InitializeComponent();
+            this.filterByThisUserMenuItem.Click += new EventHandler(this.FilterByThisUserMenuItem_Click);
             this.filterByThisRequstMenuItem.Click += new EventHandler(this.FilterByThisRequstMenuItem_Click);
             this.filterByExcelServices.Click += new EventHandler(this.FilterByExcelServicesMenuItem_Click);
             this.filterBgThread.Click += new EventHandler(FilterByBackgroundThreadMenuItem_Click);

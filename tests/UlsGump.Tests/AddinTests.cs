@@ -25,6 +25,7 @@ namespace UlsGump.Tests
 				App.Line("00:00:02.00", "w3wp.exe (0x1)", "0x0A", "Excel Services", "General", "ab01", "Critical", "Calculation failed", "11111111-2222-3333-4444-555555555555"),
 				App.Line("00:00:03.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "Assert", "An assert", "11111111-2222-3333-4444-555555555555"),
 				App.Line("00:00:04.00", "w3wp.exe (0x1)", "0x0A", "Excel Services", "General", "ab01", "Medium", "Workbook opened", "11111111-2222-3333-4444-555555555555"),
+				App.Line("00:00:04.50", "w3wp.exe (0x1)", "0x0A", "Excel Services", "General", "ab01", "Medium", "Other user", "11111111-7777-3333-4444-555555555555"),
 				App.Line("00:00:05.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "Critical", "Done badly", "11111111-2222-3333-4444-555555555555"));
 		}
 
@@ -60,15 +61,23 @@ namespace UlsGump.Tests
 
 				ToolStripMenuItem group = App.Ui(() => gumplication.UlsEntryListContextMenu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Excel Server"));
 				EntryListPage page = App.Open(MixedProductLog("excel-product.log"));
-				App.WaitFor(() => App.Ui(() => page.Viewer.SafeListView.VirtualListSize) == 6);
+				App.WaitFor(() => App.Ui(() => page.Viewer.SafeListView.VirtualListSize) == 7);
 				App.Ui(() => page.SelectedIndex = 0);
 				App.Ui(() => group.DropDownItems["filterByExcelServices"].PerformClick());
+				App.WaitFor(() => page.Output.EntryCollection.Count == 3);
+				App.Settle();
+				// Both rows are in sight: the list is not left scrolled past the first one.
+				Assert.Equal(0, App.Ui(() => page.Viewer.SafeListView.TopItem.Index));
+
+				// The user item keeps the entries whose correlation has the selected one's user part.
+				ToolStripItem user = group.DropDownItems["filterByThisUserMenuItem"];
+				Assert.Equal("Filter By This &User", user.Text);
+				App.Ui(() => page.SelectedIndex = 0);
+				App.Ui(() => user.PerformClick());
 				App.WaitFor(() => page.Output.EntryCollection.Count == 2);
 				App.Settle();
 				Assert.Equal(new[] { "Calculation failed", "Workbook opened" },
 					App.Ui(() => Enumerable.Range(0, page.Output.EntryCollection.Count).Select(i => page.Output.EntryCollection[i].Message).ToArray()));
-				// Both rows are in sight: the list is not left scrolled past the first one.
-				Assert.Equal(0, App.Ui(() => page.Viewer.SafeListView.TopItem.Index));
 			}
 			finally
 			{

@@ -162,15 +162,29 @@ namespace UlsGump.Tests
 		}
 
 		[Fact]
-		public void ShowErrorsOnlyLeavesTheErrorLevels()
+		public void ShowErrorsOnlyLeavesTheErrorLevelsAndLaterRestrictionsNarrowThem()
 		{
 			EntryListPage page = OpenLog();
 			try
 			{
 				App.Click("showErrosOnlyToolStripMenuItem");
 				WaitRefiltered(page);
-
 				Assert.Equal(new[] { "Critical", "Unexpected", "Exception" }, Shown(page, "Level"));
+
+				// A level button's condition, hidden and shown again, holds with all of the Or'ed levels.
+				for (int click = 0; click < 2; click++)
+				{
+					App.Click("toolStripButtonFltMedium");
+					WaitRefiltered(page);
+					Assert.Equal(new[] { "Critical", "Unexpected", "Exception" }, Shown(page, "Level"));
+				}
+
+				// Quick Filter > Show on the timer's Critical row keeps the timer's errors alone.
+				App.Ui(() => page.SelectedIndex = 0);
+				App.Call("quickFilterShowMenuStripItem_DropDownOpening", null, EventArgs.Empty);
+				App.Ui(() => ((ToolStripMenuItem)App.Field("quickFilterShowToolStripMenuItem")).DropDownItems.OfType<QuickFilterMenuItem>().First(i => i.Column.Name == "Process").PerformClick());
+				WaitRefiltered(page);
+				Assert.Equal(new[] { "Critical", "Unexpected" }, Shown(page, "Level"));
 			}
 			finally
 			{
