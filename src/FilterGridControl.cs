@@ -217,8 +217,9 @@ namespace UlsGump
         return;
 
       FilterGridControlRow row = Rows[dgvIndex];
-      // Every column is expected to push a string, including the combo columns.
-      string val = (string)e.Value;
+      // A combo column may push its item itself (Mono pushes the Operand of the And/Or column), so
+      // every value is read as its text.
+      string val = Convert.ToString( e.Value );
 
       switch( e.ColumnIndex )
       {
@@ -622,12 +623,20 @@ namespace UlsGump
       UpdateRows();
     }
 
-    // Triggers a DropDown if a combobox-cell is entered
+    // Drops down a combobox-cell of a filter row once the user enters it. Mono enters the first
+    // cell before the lists are filled and the grid has the focus, selects no item of a list that
+    // does not hold strings, and pushes the editing value on leaving, so the row's own value is
+    // selected and the new row is left alone.
     private void grid_CellEnter( object sender, DataGridViewCellEventArgs e )
     {
       DataGridView dgv = sender as DataGridView;
-      if( dgv != null && dgv.Columns[e.ColumnIndex] is DataGridViewComboBoxColumn )
-        SendKeys.Send( "{F4}" );
+      if( dgv != null && dgv.Focused && !dgv.Rows[e.RowIndex].IsNewRow &&
+        dgv.Columns[e.ColumnIndex] is DataGridViewComboBoxColumn && dgv.BeginEdit( false ) )
+      {
+        ComboBox combo = (ComboBox)dgv.EditingControl;
+        combo.SelectedItem = dgv.CurrentCell.Value;
+        combo.DroppedDown = true;
+      }
     }
 
     #endregion

@@ -401,5 +401,53 @@ namespace UlsGump.Tests
 				App.CloseAllTabs();
 			}
 		}
+
+		/// <summary>
+		/// Two rows, Level Equals the given level, each joined with the given operand, edited in the
+		/// grid of a shown filter dialog.
+		/// </summary>
+		static FilterGroup EditTwoLevelRows(string level, Operand operand, Action<DataGridView> edit)
+		{
+			return App.Ui(() =>
+			{
+				FilterGroup group = new FilterGroup();
+				for (int i = 0; i < 2; i++)
+					group.Add(new FieldFilter(level, Program.Gumplication.Columns.GetColumnByName("Level")), operand);
+				using (FilterForm form = new FilterForm())
+				{
+					form.FilterGridControl.FilterGroup = group;
+					form.Show();
+					edit(Private<DataGridView>(form.FilterGridControl, "grid"));
+				}
+				return group;
+			});
+		}
+
+		[Fact]
+		public void OrPickedInTheGridsAndOrCellJoinsTheRowWithOr()
+		{
+			// Mono pushes the picked item of the And/Or combo, not its text.
+			FilterGroup group = EditTwoLevelRows("Critical", Operand.And, grid => grid.Rows[0].Cells[3].Value = Operand.Or);
+			Assert.Equal(Operand.Or, group[0].Operand);
+		}
+
+		[Fact]
+		public void EnteringAComboCellOfTheGridDropsItDownAndLeavingKeepsTheRowsValue()
+		{
+			FilterGroup group = EditTwoLevelRows("High", Operand.Or, grid =>
+			{
+				grid.Focus();
+				grid.CurrentCell = grid.Rows[1].Cells[2];
+				foreach (int column in new[] { 0, 1, 3 })
+				{
+					grid.CurrentCell = grid.Rows[0].Cells[column];
+					ComboBox combo = (ComboBox)grid.EditingControl;
+					Assert.True(combo.DroppedDown);
+					Assert.Equal(grid.CurrentCell.FormattedValue, combo.Text);
+					grid.CurrentCell = grid.Rows[1].Cells[2];
+				}
+			});
+			Assert.Equal("(Level == 'High' || Level == 'High')", App.Ui(() => group.ToString()));
+		}
 	}
 }
