@@ -1549,10 +1549,11 @@ namespace UlsGump
                     SystemSounds.Exclamation.Play();
                 }
 
-                notifyIcon.Tag = tag;
-                // The timeout is given in milliseconds: 90000 ms is 90 seconds. The tag set just
-                // above is cleared again in notifyIcon_BalloonTipClosed.
+                // The timeout is given in milliseconds: 90000 ms is 90 seconds. The tag is set after
+                // the call because under Mono the call closes the previous balloon, and
+                // notifyIcon_BalloonTipClosed clears the tag.
                 notifyIcon.ShowBalloonTip(90000, title, text, ToolTipIcon.Info);
+                notifyIcon.Tag = tag;
             };
 
             m_notificationAddedCall.Invoke(invoker);

@@ -93,5 +93,32 @@ namespace UlsGump.Tests
 				App.Ui(() => { Manager.Clear(); App.Form.notifyIcon.BalloonTipShown -= shown; });
 			}
 		}
+
+		[Fact]
+		public void ClickingTheBalloonOfALaterNotificationJumpsToItsEntry()
+		{
+			App.Ui(() => { DefaultFilter(); Manager.Clear(); ((System.Windows.Forms.ToolStripButton)App.Field("trackNotificationsButton")).Checked = true; });
+			string first = App.WriteLog("balloon-first.log",
+				App.Line("00:00:01.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "Critical", "First critical"));
+			string second = App.WriteLog("balloon-second.log",
+				App.Line("00:00:01.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "Medium", "Other start"),
+				App.Line("00:00:02.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "Critical", "Second critical"));
+			try
+			{
+				// The first balloon is still up when the second one is shown.
+				App.Open(first);
+				App.CloseAllTabs();
+				EntryListPage page = App.Open(second);
+				Assert.Equal(1, Manager.Count);
+
+				App.Call("notifyIcon_BalloonTipClicked", App.Form.notifyIcon, System.EventArgs.Empty);
+				Assert.Equal(1, App.Ui(() => page.SelectedIndex));
+			}
+			finally
+			{
+				App.CloseAllTabs();
+				App.Ui(() => { Manager.Clear(); ((System.Windows.Forms.ToolStripButton)App.Field("trackNotificationsButton")).Checked = false; });
+			}
+		}
 	}
 }
