@@ -1709,8 +1709,8 @@ namespace UlsGump
         }
 
         /// <summary>
-        /// Runs on the pump's processing thread. The synchronous Invoke holds that thread until the
-        /// user closes the error dialog.
+        /// Runs on the pump's processing thread. Waiting on the posted call holds that thread until
+        /// the user closes the error dialog.
         /// </summary>
         private void Input_PumpInputError(object sender, PumpInputErrorEventArgs args)
         {
@@ -1727,7 +1727,9 @@ namespace UlsGump
                 form.ErrorText = message;
                 form.ShowDialog(this);
             });
-            this.Invoke(invoker);
+            // During MainForm_Load Mono's InvokeRequired is still false (it is set once the handle's
+            // creation returns), so Invoke would show the dialog on this thread; it is posted instead.
+            this.EndInvoke(this.BeginInvoke(invoker));
         }
 
         private void startToolButton_Click(object sender, System.EventArgs e)
