@@ -23,7 +23,7 @@ namespace UlsGump
         private bool m_selectionRestored;
         private double m_zoomFactor = 1.0;
         /// <summary>
-        /// The viewer's font at zoom 1, taken at the first zoom change.
+        /// The list's font at zoom 1, taken at the first zoom change.
         /// </summary>
         private Font m_baseFont;
 
@@ -140,6 +140,19 @@ namespace UlsGump
         }
 
         #endregion
+
+        /// <summary>
+        /// The viewer's Refresh also drops its cached rows, so bookmarks set from outside show.
+        /// Mono refreshes a tab page when its text is set, which the base constructor does before
+        /// the viewer exists.
+        /// </summary>
+        public override void Refresh()
+        {
+            if (m_viewer != null)
+            {
+                m_viewer.Refresh();
+            }
+        }
 
         protected override void TransientFormattingChanged()
         {
@@ -278,10 +291,10 @@ namespace UlsGump
                 }
                 if (m_baseFont == null)
                 {
-                    m_baseFont = m_viewer.Font;
+                    m_baseFont = m_viewer.SafeListView.Font;
                 }
                 m_zoomFactor = value;
-                m_viewer.Font = new Font(m_baseFont.FontFamily, (float)(m_baseFont.Size * value), m_baseFont.Style, m_baseFont.Unit);
+                m_viewer.SafeListView.Font = new Font(m_baseFont.FontFamily, (float)(m_baseFont.Size * value), m_baseFont.Style, m_baseFont.Unit);
             }
         }
 

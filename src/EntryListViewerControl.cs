@@ -1211,12 +1211,11 @@ namespace UlsGump
                     // below would index an empty list.
                     if (m_control.listView.VirtualListSize == 0)
                         m_control.listView.VirtualListSize = 1;
-                    // When every entry is gone, scroll back to the marker row at index 0, since it
-                    // is the only row left.
-                    if (newSize == 0)
+                    // A list that shrinks scrolls back to row 0 first. Mono keeps the scroll
+                    // position of a list cut short, even where its rows all fit and no scroll bar
+                    // shows, so a top row past row 0 would hide the rows above it.
+                    if (newSize + 1 < m_control.listView.VirtualListSize)
                         m_control.listView.TopItem = m_control.listView.Items[0];
-                    else if (newSize + 1 < m_control.listView.VirtualListSize)
-                        m_control.listView.TopItem = m_control.listView.Items[newSize - 1];
                     // Cached items belong to the old indices, so the cache is dropped before the
                     // size changes and rows are built again.
                     m_control.ClearListViewItemCache();

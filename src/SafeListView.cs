@@ -40,6 +40,22 @@ namespace UlsGump
         }
 
         /// <summary>
+        /// A new font (the page's zoom) lays the columns out at once, which fails the same way
+        /// while the list has no rows.
+        /// </summary>
+        protected override void OnFontChanged(EventArgs e)
+        {
+            try
+            {
+                base.OnFontChanged(e);
+            }
+            catch (InvalidOperationException) when (VirtualMode && VirtualListSize == 0)
+            {
+                m_layoutLost = true;
+            }
+        }
+
+        /// <summary>
         /// Mono lays the list out again when its size changes while it is shown. Rows that arrive
         /// while the tab is hidden leave the header as the cut-short layout left it (blank), so
         /// the layout is redone when the list is shown again.

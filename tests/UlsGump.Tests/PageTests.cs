@@ -216,13 +216,13 @@ namespace UlsGump.Tests
 		{
 			EntryListPage page = OpenTry();
 			ToolStripComboBox zoom = (ToolStripComboBox)App.Field("zoomCombo");
-			float normal = App.Ui(() => page.Viewer.Font.Size);
+			float normal = App.Ui(() => page.Viewer.SafeListView.Font.Size);
 			Assert.True(App.Ui(() => zoom.Enabled));
 
 			App.Ui(() => { zoom.Text = "200%"; });
-			Assert.Equal(normal * 2, App.Ui(() => page.Viewer.Font.Size), 2);
+			Assert.Equal(normal * 2, App.Ui(() => page.Viewer.SafeListView.Font.Size), 2);
 			App.Ui(() => { zoom.Text = "100%"; });
-			Assert.Equal(normal, App.Ui(() => page.Viewer.Font.Size), 2);
+			Assert.Equal(normal, App.Ui(() => page.Viewer.SafeListView.Font.Size), 2);
 
 			App.Click("smartHighlightButton");
 			Assert.NotEqual(SmartHighlightMethod.None, App.Ui(() => page.SmartHighlightMethod));
@@ -466,6 +466,42 @@ namespace UlsGump.Tests
 				"12/13/2023 23:13:05.12\tdemo.exe (0x1A2C)\t0x0F3C\tWeb\tGeneral\tab01\tMedium\tRequest started for /default.aspx\t" + Parent + Environment.NewLine +
 				"12/13/2023 23:13:07.50\ttimer.exe (0x0B10)\t0x1D88\tTimer\tJobs\tc1d2\tHigh\tJob finished\t" + Child + Environment.NewLine,
 				App.Ui(() => Clipboard.GetText()));
+			App.CloseAllTabs();
+		}
+
+		[Fact]
+		public void AListCutShortByItsOutputShowsItsRowsFromTheTop()
+		{
+			// What a new page by an item goes through: it is filled unrestricted, then refiltered.
+			EntryListPage page = OpenTry();
+			App.Ui(() => { page.Output.FilterGroupX.Restrict("demo.exe (0x1A2C)", Program.Gumplication.Columns.GetColumnByName("Process")); page.Output.Restart(); });
+			App.WaitFor(() => App.Ui(() => page.Viewer.CurrentlyDisplayedCount) == 3);
+			Assert.Equal(0, App.Ui(() => page.Viewer.SafeListView.TopItem.Index));
+			App.CloseAllTabs();
+		}
+
+		[Fact]
+		public void BookmarksSetFromOutsideShowAfterThePagesRefresh()
+		{
+			EntryListPage page = OpenTry();
+			ListView list = page.Viewer.SafeListView;
+			Assert.Equal(-1, App.Ui(() => list.Items[1].ImageIndex));
+			// What the notification list's Bookmark & Clear does.
+			App.Ui(() => { page.Output.EntryCollection[1].IsBookmarked = true; page.Refresh(); });
+			Assert.Equal(0, App.Ui(() => list.Items[1].ImageIndex));
+			App.CloseAllTabs();
+		}
+
+		[Fact]
+		public void ZoomingOutKeepsTheListFillingThePage()
+		{
+			EntryListPage page = OpenTry();
+			Size size = App.Ui(() => page.Viewer.SafeListView.Size);
+			App.Ui(() => { ((ToolStripComboBox)App.Field("zoomCombo")).Text = "25%"; });
+			Assert.Equal(size, App.Ui(() => page.Viewer.SafeListView.Size));
+			// A new tab, still empty, is zoomed from the combo's old text first.
+			OpenMenu("windowToolStripMenuItem_DropDownOpening");
+			App.Click("newTabToolStripMenuItem");
 			App.CloseAllTabs();
 		}
 	}
