@@ -1207,7 +1207,7 @@ namespace UlsGump
                 {
                     int oldSize = m_control.listView.VirtualListSize;
                     int newSize = this.EntryCollection.Count;
-                    // A size of zero would leave no row for the marker, and the TopItem lines
+                    // A size of zero would leave no row for the marker, and the TopItem line
                     // below would index an empty list.
                     if (m_control.listView.VirtualListSize == 0)
                         m_control.listView.VirtualListSize = 1;
