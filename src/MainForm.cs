@@ -2851,8 +2851,7 @@ namespace UlsGump
 
                     if (form.RestartFiltering)
                     {
-                        // The page's Restart also scrolls its list back to the top.
-                        page.Restart();
+                        page.Output.Restart();
                     }
                 }
             }

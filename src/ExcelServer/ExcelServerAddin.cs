@@ -49,7 +49,7 @@ namespace UlsGump.ExcelServer
                 FilterOperation operation = Gumplication.FilterOperationFactoryCollection["Regex Match"].CreateFilterOperation(cid);
                 gump.Output.FilterGroupX.Restrict(cid,
                     Program.Gumplication.Columns.GetColumnByName("Correlation"), operation);
-                gump.Restart();
+                gump.Output.Restart();
             }
         }
 
@@ -92,7 +92,7 @@ namespace UlsGump.ExcelServer
                 FilterOperation operation = Gumplication.FilterOperationFactoryCollection["Regex Match"].CreateFilterOperation(cid);
                 gump.Output.FilterGroupX.Restrict(cid,
                     Program.Gumplication.Columns.GetColumnByName("Correlation"), operation);
-                gump.Restart();
+                gump.Output.Restart();
             }
         }
 
@@ -114,7 +114,7 @@ namespace UlsGump.ExcelServer
                 FilterOperation operation = Gumplication.FilterOperationFactoryCollection["Equals"].CreateFilterOperation(productValue);
                 gump.Output.FilterGroupX.Restrict(productValue,
                     Program.Gumplication.Columns.GetColumnByName("Product"), operation);
-                gump.Restart();
+                gump.Output.Restart();
             }
         }
 
@@ -137,7 +137,7 @@ namespace UlsGump.ExcelServer
                 // text, which hides them from the list.
                 gump.Output.FilterGroupX.Restrict(message,
                     Program.Gumplication.Columns.GetColumnByName("Message"), operation);
-                gump.Restart();
+                gump.Output.Restart();
             }
         }
 
@@ -186,7 +186,7 @@ namespace UlsGump.ExcelServer
             FilterOperation operation = Gumplication.FilterOperationFactoryCollection["Not Contains"].CreateFilterOperation("");
             gump.Output.FilterGroupX.Restrict("50f7b00c",
                 Program.Gumplication.Columns.GetColumnByName("Correlation"), operation);
-            gump.Restart();
+            gump.Output.Restart();
         }
     }
 }

@@ -218,7 +218,7 @@ namespace UlsGump.Tests
 					}
 					form.ApplyToFilter(filter);
 					if (form.RestartFiltering)
-						target.Restart();
+						target.Output.Restart();
 					return target;
 				}
 			});
