@@ -23,6 +23,12 @@ namespace UlsGump.Tests
 			{
 				if (s_form == null)
 				{
+					// On a machine with no sound card, Mono's player spins a core for good on each
+					// notification sound and starves the program's own threads; ALSA's null device
+					// takes the sound instead.
+					string alsa = Path.Combine(Path.GetTempPath(), "ulsgump-tests-null.asoundrc");
+					File.WriteAllText(alsa, "pcm.!default { type null }\n");
+					Environment.SetEnvironmentVariable("ALSA_CONFIG_PATH", alsa);
 					Exception failure = null;
 					Thread ui = new Thread(() =>
 					{
@@ -36,9 +42,7 @@ namespace UlsGump.Tests
 					if (failure != null)
 						throw failure;
 					s_form = Program.Gumplication.MainFormWrapper.RealMainForm;
-					// Notifications are off unless a test turns them on: each plays a sound, and on
-					// a machine with no sound card that holds pool threads long enough to stall
-					// loading and refiltering.
+					// Notifications are off unless a test turns them on, since each plays a sound.
 					Ui(() => ((ToolStripButton)Field("trackNotificationsButton")).Checked = false);
 				}
 				return s_form;
