@@ -37,6 +37,11 @@ namespace UlsGump
             get { return m_buffer; }
         }
 
+        public UlsEncoding Encoding
+        {
+            get { return m_encoding; }
+        }
+
         protected override long UnderlyingLength
         {
             get { return m_buffer.Length; }

@@ -15,6 +15,9 @@ namespace UlsGump
 
         public Dictionary<string, CorrelationEntry> EntryTable { get; set; }
 
+        // Entries whose parent has not been added yet, by the parent's correlation ID.
+        private Dictionary<string, List<CorrelationEntry>> m_waitingForParent = new Dictionary<string, List<CorrelationEntry>>();
+
         public void AddEntry(UlsEntry entry)
         {
             string parentID = Utils.GetParentID(entry);
@@ -55,6 +58,13 @@ namespace UlsGump
             cEntry = new CorrelationEntry(entry);
             this.EntryTable.Add(cEntry.CurrentUlsEntry.CorrelationId, cEntry);
 
+            List<CorrelationEntry> children;
+            if (m_waitingForParent.TryGetValue(entry.CorrelationId, out children))
+            {
+                m_waitingForParent.Remove(entry.CorrelationId);
+                children.ForEach(child => child.AddParentEntry(cEntry));
+            }
+
             //root entry
             if (string.IsNullOrEmpty(parentID))
             {
@@ -69,7 +79,12 @@ namespace UlsGump
             {
                 cEntry.AddParentEntry(pEntry);
             }
-            // else we didn't add the entry now, wait for its parent to be added then add it.
+            else // wait for its parent to be added, then add it.
+            {
+                if (!m_waitingForParent.TryGetValue(parentID, out children))
+                    m_waitingForParent.Add(parentID, children = new List<CorrelationEntry>());
+                children.Add(cEntry);
+            }
 
         }
 

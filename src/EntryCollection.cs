@@ -155,10 +155,14 @@ namespace UlsGump
                 {
                     if (CompareUlsEntries(this[i], this[i + gap]) > 0)
                     {
-                        UlsEntry temp;
-                        temp = this[i + gap];
-                        SetEntry(i + gap, this[i]);
-                        SetEntry(i, temp);
+                        // One lock for the swap, so readers never see an entry twice.
+                        lock (m_lock)
+                        {
+                            UlsEntry temp;
+                            temp = this[i + gap];
+                            SetEntry(i + gap, this[i]);
+                            SetEntry(i, temp);
+                        }
                         swapped = true;
                     }
                 }
@@ -336,7 +340,8 @@ namespace UlsGump
 
         /// <summary>
         /// Because this is an iterator, a non-static collection throws on the first MoveNext, not
-        /// when GetEnumerator is called. A null slot ends the walk through that block.
+        /// when GetEnumerator is called. A null slot ends the walk through that block, and the
+        /// walk stops after Count entries, as the original may have added more to a shared block.
         /// </summary>
         private IEnumerable<UlsEntry> GetEnumerable()
         {
@@ -344,6 +349,7 @@ namespace UlsGump
             {
                 throw new InvalidOperationException("Since non-static EntryCollection objects are highly volatile, they cannot be enumerated. You will need to clone first.");
             }
+            int left = m_count;
             foreach (UlsEntry[] entries in m_list)
             {
                 foreach (UlsEntry entry in entries)
@@ -351,6 +357,10 @@ namespace UlsGump
                     if (entry == null)
                     {
                         break;
+                    }
+                    if (left-- == 0)
+                    {
+                        yield break;
                     }
                     yield return entry;
                 }

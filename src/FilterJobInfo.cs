@@ -55,8 +55,8 @@ namespace UlsGump
                 // Get proper range.
                 UlsEntry[] result = null;
                 // A request for everything at the start returns the source array itself with no
-                // copy, so callers must not modify it.
-                if (m_currentSource == 0 && count == SourceCount) {
+                // copy when it holds exactly the source entries, so callers must not modify it.
+                if (m_currentSource == 0 && count == SourceCount && m_sourceEntries.Length == SourceCount) {
                     result = m_sourceEntries;
                     m_currentSource = SourceCount;
                 } else {

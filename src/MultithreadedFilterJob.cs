@@ -19,6 +19,9 @@ namespace UlsGump
         /// </summary>
         public void DoJob()
         {
+            // This job counts as outstanding until every thread is queued, so a thread that
+            // finishes early cannot bring the count to zero.
+            Interlocked.Increment(ref m_outstandingThreadCount);
             // spawn two threads per processor
             for (int count = 0; count < Environment.ProcessorCount * 2; ++count)
             {
@@ -26,6 +29,10 @@ namespace UlsGump
                 Interlocked.Increment(ref m_outstandingThreadCount);
                 // spawn the thread
                 ThreadPool.QueueUserWorkItem(new WaitCallback(SingleThreadJob));
+            }
+            if (Interlocked.Decrement(ref m_outstandingThreadCount) == 0)
+            {
+                this.m_event.Set();
             }
 
             // wait for the threads to finish

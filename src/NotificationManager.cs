@@ -73,8 +73,9 @@ namespace UlsGump
                 {
                     return true;
                 }
-                return this.Add(notification);
             }
+            // Add raises the events outside the lock, and checks again under it.
+            return this.Add(notification);
         }
 
         public bool IsFull
@@ -86,13 +87,18 @@ namespace UlsGump
         }
 
         /// <summary>
-        /// Returns false without adding when the list already holds 20 items.
+        /// Returns false without adding when the list already holds 20 items, and true without
+        /// adding or raising anything when it already holds this notification.
         /// </summary>
         public bool Add(Notification notification)
         {
             notification.NotificationManager = this;
             lock (m_lock)
             {
+                if (m_hitNotifications.ContainsKey(notification))
+                {
+                    return true;
+                }
                 if (this.IsFull)
                 {
                     return false;

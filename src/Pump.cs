@@ -399,7 +399,13 @@ namespace UlsGump
                         // never lags behind the collection.
                         this.EntryCollection.AddRange(currentEntries);
 
-                        foreach (PumpOutput output in m_outputs)
+                        // A copy is walked, as pages add and remove outputs on other threads.
+                        PumpOutput[] outputs;
+                        lock (m_outputs)
+                        {
+                            outputs = m_outputs.ToArray();
+                        }
+                        foreach (PumpOutput output in outputs)
                         {
                             output.UlsEntriesReady();
                         }

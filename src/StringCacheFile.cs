@@ -173,6 +173,7 @@ namespace UlsGump
                 m_bufferForWritingOnly = new byte[10 * 1024];
             }
 
+            bool more;
             do
             {
                 // If the compression encoding is changed while we are
@@ -188,12 +189,14 @@ namespace UlsGump
 
                 this.WriteToDisk(entry, m_bufferForWritingOnly);
 
+                // The answer is kept from under the lock: once the flag is cleared, a producer may
+                // set it again and start another job, which this one must not run alongside.
                 lock (this.m_writingLock)
                 {
-                    this.m_writingToDisk = this.m_dataQueue.Count > 0;
+                    more = this.m_writingToDisk = this.m_dataQueue.Count > 0;
                 }
             }
-            while (m_writingToDisk);
+            while (more);
         }
 
         void WriteToDisk(UlsEntry entry, byte[] threadBuffer)

@@ -138,9 +138,9 @@ namespace UlsGump
         private static StringFacade[] CreateBufferedStringFacades(UlsEncoding encoding)
         {
             var parts = m_threadStaticParts;
-            // The encoding is fixed when the array is created. If the same thread later uses a
-            // cache file with another encoding, it keeps the facades that were built first.
-            if (parts == null || !(parts is BufferedStringFacade[]))
+            // The encoding is fixed when the array is created, so a cache file with another
+            // encoding gets new facades.
+            if (parts == null || !(parts is BufferedStringFacade[]) || ((BufferedStringFacade)parts[0]).Encoding != encoding)
             {
                 var newParts = new BufferedStringFacade[PartCount];
                 for (int i = 0; i < PartCount; i++)
@@ -500,7 +500,7 @@ namespace UlsGump
             var correlationPart = threadParts[7];
 
             //Check for continuation
-            if (dataPart[dataPart.Length - 1] == '*')
+            if (dataPart.Length > 0 && dataPart[dataPart.Length - 1] == '*')
             {
                 this.IsNextPart = true;
                 dataPart.TrimAsteriskFromEnd();
@@ -942,8 +942,8 @@ namespace UlsGump
             string otherString = obj as string;
             if (otherString != null)
             {
-                // Compares only as many chars as the other string has, starting at m_start.
-                return String.Compare(otherString, 0, m_string, (int)m_start, otherString.Length) == 0;
+                // Equal only when the lengths match, so no prefix or longer string counts.
+                return otherString.Length == m_count && String.Compare(otherString, 0, m_string, (int)m_start, otherString.Length) == 0;
             }
             else
             {

@@ -135,7 +135,12 @@ To disable this feature, please set the 'Real time feed duration' to '0' in the 
             }
             else
             {
-                m_timeoutTimer.Change(m_timeoutSpan, m_minusOneMill);
+                // Stop may have dropped the timer while the question was open.
+                System.Threading.Timer timer = m_timeoutTimer;
+                if (timer != null)
+                {
+                    timer.Change(m_timeoutSpan, m_minusOneMill);
+                }
             }
         }
 
@@ -180,13 +185,15 @@ To disable this feature, please set the 'Real time feed duration' to '0' in the 
                     @"SOFTWARE\Microsoft\Shared Tools\Web Server Extensions\{0}.0\WSS",
                     i);
 
-                RegistryKey usageLogKey = Registry.LocalMachine.OpenSubKey(subKeyName);
-                if (usageLogKey != null)
+                using (RegistryKey usageLogKey = Registry.LocalMachine.OpenSubKey(subKeyName))
                 {
-                    string path = usageLogKey.GetValue("LogDir") as string;
-                    if (!string.IsNullOrEmpty(path))
+                    if (usageLogKey != null)
                     {
-                        return Environment.ExpandEnvironmentVariables(path);
+                        string path = usageLogKey.GetValue("LogDir") as string;
+                        if (!string.IsNullOrEmpty(path))
+                        {
+                            return Environment.ExpandEnvironmentVariables(path);
+                        }
                     }
                 }
             }

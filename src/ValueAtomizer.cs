@@ -38,15 +38,16 @@ namespace UlsGump
 				return string.Empty;
 
 			string ret;
-			// The lookup runs outside the lock, so only the Add is serialized here; the string
-			// overload below does both under the lock.
-			if(!m_ts.TryGetValue(st, out ret))
+			// The lookup and the Add run under one lock, as in the string overload below.
+			lock (m_lock)
 			{
-				// The facade is only turned into a real string on a miss, so a value already
-				// pooled costs no allocation.
-				ret = st.ToString();
-				lock (m_lock)
+				if(!m_ts.TryGetValue(st, out ret))
+				{
+					// The facade is only turned into a real string on a miss, so a value already
+					// pooled costs no allocation.
+					ret = st.ToString();
 					m_ts.Add(st.GetMemoryOptimized(), ret);
+				}
 			}
 
 			return ret;
@@ -79,10 +80,13 @@ namespace UlsGump
 		/// </summary>
 		public string[] CreateSnapshot()
 		{
-			// The array is sized from the count read before the lock is taken.
-			string[] vals = new string[m_ts.Values.Count];
+			// The array is sized under the lock, so no value added meanwhile can overflow it.
+			string[] vals;
 			lock (m_lock)
+			{
+				vals = new string[m_ts.Values.Count];
 				m_ts.Values.CopyTo(vals, 0);
+			}
 			return vals;
 		}
 

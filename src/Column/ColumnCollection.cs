@@ -124,7 +124,7 @@ namespace UlsGump.Column
         int m_customColumnCount;
         public IEnumerable<UlsColumn> GetCustomColumns()
         {
-            foreach (UlsColumn currentColumn in Program.Gumplication.Columns) {
+            foreach (UlsColumn currentColumn in m_Columns) {
                 if (!currentColumn.IsBasicColumn) {
                     yield return currentColumn;
                 }

@@ -15,20 +15,21 @@ namespace UlsGump.Column
 		static Dictionary<StringFacade, DateTime> m_dateTimeDictionary = new Dictionary<StringFacade, DateTime>();
 		public static DateTime ParseTime(StringFacade timeString) {
 			DateTime result;
-			// The lookup outside the lock is a fast path; if TryGetValue misses because another
-			// thread just cleared the cache, the string is parsed again instead of failing.
-			if (m_dateTimeDictionary.ContainsKey(timeString)) {
-				// Parsing always uses en-US so results do not depend on the user's regional
-				// settings.
-				if (!m_dateTimeDictionary.TryGetValue(timeString, out result)) result = DateTime.Parse(timeString.ToString(), System.Globalization.CultureInfo.GetCultureInfo("en-US"));
-				return result;
+			// Reads take the lock too, as another thread may be adding to or clearing the cache.
+			lock (m_dateTimeDictionary) {
+				if (m_dateTimeDictionary.ContainsKey(timeString)) {
+					// Parsing always uses en-US so results do not depend on the user's regional
+					// settings.
+					if (!m_dateTimeDictionary.TryGetValue(timeString, out result)) result = DateTime.Parse(timeString.ToString(), System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+					return result;
+				}
 			}
 			lock (m_dateTimeDictionary) {
 				// Above 2000 entries the whole cache is dropped rather than trimmed, which bounds
 				// memory at the cost of re-parsing.
 				if (m_dateTimeDictionary.Count > 2000) m_dateTimeDictionary.Clear();
-				// Checked again under the lock, because another thread may have added the same key
-				// after the unlocked check.
+				// Checked again, because another thread may have added the same key since the first
+				// check.
 				if (!m_dateTimeDictionary.ContainsKey(timeString)) {
 					result = DateTime.Parse(timeString.ToString(), System.Globalization.CultureInfo.GetCultureInfo("en-US"));
 					// The memory-optimized copy is used as the stored key, so the cache holds on

@@ -72,6 +72,31 @@ namespace UlsGump.Tests
 			Assert.Contains("could not understand this line: " + badTime, error.Message);
 			Assert.Equal(partial.Time, error.Time);
 			Assert.Equal("SRV", error.Server);
+			// An empty time field is a bad time too.
+			Assert.Throws<FormatException>(() => Parse("\tw3wp.exe\t0x4"));
+		}
+
+		[Fact]
+		public void CorrelationTreeLinksAChildThatCameBeforeItsParent()
+		{
+			const string parent = "1b2c3d4e-0000-4000-8000-000000000001", child = "2a3b4c5d-0000-4000-8000-000000000002";
+			CorrelationTreeInfo tree = new CorrelationTreeInfo();
+			tree.AddEntry(Parse("12/13/2023 10:00:00.00\ttimer.exe\t0x1\tTimer\tMonitoring\t77a3\tVerbose\tStarting correlation from parent " + parent + "\t" + child));
+			tree.AddEntry(Parse("12/13/2023 10:00:01.00\tw3wp.exe\t0x2\tWeb\tGeneral\tab01\tMedium\tRequest started\t" + parent));
+
+			Assert.Same(tree.EntryTable[child], tree.EntryTable[parent].ChildEntries[child]);
+		}
+
+		[Fact]
+		public void AStaticCloneEnumeratesOnlyTheEntriesItWasTakenWith()
+		{
+			EntryCollection entries = new EntryCollection();
+			UlsEntry first = new UlsEntry();
+			entries.Add(first);
+			EntryCollection clone = entries.CloneStatic();
+			entries.Add(new UlsEntry());
+
+			Assert.Same(first, Assert.Single(clone));
 		}
 
 		[Fact]

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace UlsGump.Tests
@@ -83,6 +85,24 @@ namespace UlsGump.Tests
 			// A newer file is followed next, from its start, without its header.
 			File.WriteAllText(Path.Combine(dir, "SRV01-20231213-2314.log"), "Timestamp\tProcess\tTID\tArea\tCategory\tEventID\tLevel\tMessage\tCorrelation\r\n" + Line("23:14:00.00", "in the newer file"));
 			WaitForMessages(page, "appended", "split firstand second", "written in two goes", "in the newer file");
+
+			// The long-feed question is still open when the tab is closed; Cancel then leaves the
+			// feed stopped.
+			UlsRealtimePump input = (UlsRealtimePump)((CompositePump)page.Pump.Input)[0];
+			Exception failure = null;
+			Thread asking = new Thread(() =>
+			{
+				try { typeof(UlsRealtimePump).GetMethod("TimeOut", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(input, new object[] { null }); }
+				catch (TargetInvocationException e) { failure = e.InnerException; }
+			});
+			asking.Start();
+			AutoDisposeForm question = null;
+			App.WaitFor(() => (question = App.Ui(() => Application.OpenForms.OfType<AutoDisposeForm>().FirstOrDefault())) != null);
+			App.CloseAllTabs();
+			App.WaitFor(() => (bool)typeof(UlsRealtimePump).GetField("fExit", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(input));
+			question.Invoke(new Action(() => question.DialogResult = DialogResult.Cancel));
+			asking.Join();
+			Assert.Null(failure);
 		}
 	}
 }
