@@ -61,10 +61,10 @@ namespace UlsGump
             set
             {
                 m_highlight = value;
-                listView.Refresh();
-                // The hover state is reset after the repaint, so the repaint may still use the old
+                // The hover state is reset before the repaint, so the repaint does not use the old
                 // subitem index.
                 m_highlightSubItem = InvalidSubItemIndex;
+                listView.Refresh();
             }
         }
 

@@ -61,7 +61,14 @@ namespace UlsGump
 		{
 			if (!string.IsNullOrEmpty(this.FileName))
 			{
-				this.openFileDialog.InitialDirectory = Path.GetDirectoryName(Path.GetFullPath(this.FileName));
+				// A typed name that is no path leaves the dialog where it was.
+				try
+				{
+					this.openFileDialog.InitialDirectory = Path.GetDirectoryName(Path.GetFullPath(this.FileName));
+				}
+				catch (ArgumentException)
+				{
+				}
 			}
 			DialogResult dialogResult = this.openFileDialog.ShowDialog(this);
 			if (dialogResult == DialogResult.OK)

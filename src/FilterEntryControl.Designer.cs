@@ -99,6 +99,8 @@ namespace UlsGump
 		public FilterEntryControl()
 		{
 			InitializeComponent();
+			// Measured here too, as the host may set Text or Column before Load.
+			m_labelTextBoxDistance = filterTextBox.Left - filterLabel.Right;
 		}
 
 		private void FilterEntryControl_Load(object sender, EventArgs e)

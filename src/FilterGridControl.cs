@@ -447,7 +447,7 @@ namespace UlsGump
 
       groupToolStripMenuItem.Enabled = groupEnabled;
       deleteRowsToolStripMenuItem.Enabled = grid.SelectedRows.Count > 0;
-      insertRowToolStripMenuItem.Enabled = grid.SelectedRows.Count == 1;
+      insertRowToolStripMenuItem.Enabled = grid.SelectedRows.Count == 1 && GetSelectedRow( 0 ) != null;
     }
 
     /// <summary>
@@ -617,8 +617,9 @@ namespace UlsGump
       if( group == null )
         return;
 
-      // The new filter is inserted before the selected filter, inside that filter's group.
-      rowIndex = group.IndexOf( GetSelectedRow( 0 ).Filter );
+      // The new filter is inserted before the selected filter, inside that filter's group; on the
+      // first row whose filter lies in a subgroup, before the root's first item.
+      rowIndex = Math.Max( 0, group.IndexOf( GetSelectedRow( 0 ).Filter ) );
       group.Insert( rowIndex, CreateNewFieldFilter(), Operand.And );
       UpdateRows();
     }

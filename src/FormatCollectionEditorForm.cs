@@ -200,8 +200,7 @@ namespace UlsGump
 
         private void FormatCollectionEditorForm_Shown(object sender, EventArgs e)
         {
-            // The first rule is selected only now: FormattingControl fills its combos in its Load,
-            // and a format given to it before that would be reset.
+            // The first rule is selected once the form shows.
             if (formatsListBox.Items.Count > 0)
             {
                 formatsListBox.SelectedIndex = 0;

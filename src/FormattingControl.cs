@@ -71,6 +71,10 @@ namespace UlsGump
             }
             
             filterGrid.FilterGroup = UlsFormat.FilterGroup;
+
+            // Until Load has filled the combos there is nothing to select; Load calls this again.
+            if (columnCombo.Items.Count == 0)
+                return;
             
             // Color combo boxes
             m_suppressColorSelectionChange = true;
@@ -175,7 +179,11 @@ namespace UlsGump
             foreach (UlsColumn column in Program.Gumplication.Columns.GetBasicColumns())
                 columnCombo.Items.Add(column);
 
-            columnCombo.SelectedIndex = 0;
+            // A format set before Load is shown now, without losing its column.
+            if (UlsFormat == null)
+                columnCombo.SelectedIndex = 0;
+            else
+                UpdateControl();
         }
         /// <summary>
         /// Fills a combo box with all available system colors.

@@ -188,10 +188,12 @@ namespace UlsGump
             {
                 FilterBase filterBase = Utils.LoadFilterFile(openFileDialog.FileName);
                 // Filter files can hold other FilterBase types, and only a FilterGroup fits this
-                // editor, so the user is warned when the file holds anything else.
+                // editor, so the user is warned when the file holds anything else, and the filter
+                // being edited stays.
                 if (!(filterBase is FilterGroup))
                 {
                     Utils.MessageBox(this, "This filter file cannot be used for this specific filter.", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    return;
                 }
                 FilterGroup = filterBase as FilterGroup;
             }

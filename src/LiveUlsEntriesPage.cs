@@ -77,8 +77,9 @@ namespace UlsGump
         protected override void Dispose(bool disposing)
         {
             // The page's output is detached from the shared pump before the child controls go, so
-            // the pump stops feeding a disposed page.
+            // the pump stops feeding a disposed page, and so is its input's state handler.
             ClosePump();
+            this.Pump.Input.StateChanged -= this.ReceivedStateChanged;
 
             foreach (Control control in this.Controls)
             {
@@ -548,8 +549,8 @@ namespace UlsGump
             }
 
             int max = this.Output.EntryCollection.Count - 1;
-            // A list with a single entry returns here too, as there is nothing to move to.
-            if (max <= 0)
+            // Only an empty list returns here; a single entry is still tested.
+            if (max < 0)
             {
                 return false;
             }
@@ -730,6 +731,7 @@ namespace UlsGump
                 }
             }
             progress.ShowDialog(this);
+            progress.Dispose();
         }
 
         void AutoFormatProgress_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -756,9 +758,14 @@ namespace UlsGump
             }
 
             // One format per palette colour, paired with distinct values in order. The loop ends
-            // at the cap or when the palette runs out, whichever is first.
+            // at the cap, with no values at once, or when the palette runs out, whichever is first.
             foreach (Color backColor in Utils.GetColors())
             {
+                if (count == limit)
+                {
+                    break;
+                }
+
                 // Weighted brightness on a 0–255 scale. Pure red gives 255*222/1000 = 56, which is
                 // below 128, so its text is white.
                 int l = (backColor.R * 222 + backColor.G * 707 + backColor.B * 71) / 1000;
@@ -770,11 +777,6 @@ namespace UlsGump
                 count++;
 
                 m_transientFormatting.Add(format);
-
-                if (count == limit)
-                {
-                    break;
-                }
             }
             this.TransientFormattingChanged();
         }

@@ -102,10 +102,12 @@ namespace UlsGump
 
         private void buttonBrowse_Click(object sender, EventArgs e)
         {
-            FolderBrowserDialog dialog = new FolderBrowserDialog();
-            if (DialogResult.OK == dialog.ShowDialog())
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
             {
-                textLogPath.Text = dialog.SelectedPath;
+                if (DialogResult.OK == dialog.ShowDialog())
+                {
+                    textLogPath.Text = dialog.SelectedPath;
+                }
             }
         }
 

@@ -173,6 +173,10 @@ namespace UlsGump
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                Gumplication.NotificationManager.ListChanged -= new EventHandler(NotificationManager_ListChanged);
+            }
             base.Dispose(disposing);
         }
 

@@ -103,8 +103,9 @@ namespace UlsGump
 								start = this.Find(field.FilterText, start, RichTextBoxFinds.None);
 								// Advancing past the match keeps Find from returning the same
 								// position forever.
-								if (start != -1)
-									start += field.FilterText.Length;
+								if (start == -1)
+									break;
+								start += field.FilterText.Length;
 								
 								// Colors apply to the current selection, which Find leaves on the
 								// match just found.

@@ -215,7 +215,8 @@ namespace UlsGump.GumpPages
 
         private void backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            m_statusBar.SetStatus("Done!");
+            // A failed grouping says so, as its list is only partly filled.
+            m_statusBar.SetStatus(e.Error == null ? "Done!" : "Grouping failed: " + e.Error.Message);
             m_statusBar.SetProgressBarVisibility(false);
             // A width of -1 sizes each column to its longest item, now that all items are in.
             foreach (ColumnHeader header in listView.Columns)

@@ -394,6 +394,19 @@ namespace UlsGump.Tests
 
 				Assert.Equal(Color.Yellow, CellBack(page, 4, "Message"));
 				Assert.NotEqual(Color.Yellow, CellBack(page, 0, "Message"));
+
+				// With every entry filtered out there are no values to colour.
+				FilterGroup none = new FilterGroup();
+				none.Add(new FieldFilter("NoSuchLevel", Program.Gumplication.Columns.GetColumnByName("Level")), Operand.And);
+				App.Ui(() => page.ResetFilter(none, true));
+				WaitRefiltered(page);
+				UlsFormatCollection rules = (UlsFormatCollection)typeof(LiveUlsEntriesPage).GetField("m_transientFormatting", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+				int count = rules.Count;
+				// The call is posted, as a failure leaves its progress dialog open.
+				MethodInfo autoColor = typeof(MainForm).GetMethod("autoColorColumnClicked", BindingFlags.NonPublic | BindingFlags.Instance);
+				IAsyncResult call = App.Form.BeginInvoke(new Action(() => autoColor.Invoke(App.Form, new object[] { category, EventArgs.Empty })));
+				App.WaitFor(() => call.IsCompleted);
+				Assert.Equal(count, rules.Count);
 			}
 			finally
 			{
@@ -421,6 +434,57 @@ namespace UlsGump.Tests
 				}
 				return group;
 			});
+		}
+
+		[Fact]
+		public void InsertRowOnTheFirstRowOfASubgroupAddsARowBeforeIt()
+		{
+			UlsColumn level = Program.Gumplication.Columns.GetColumnByName("Level");
+			FilterGroup root = App.Ui(() =>
+			{
+				FilterGroup inner = new FilterGroup();
+				inner.Add(new FieldFilter("High", level), Operand.Or);
+				inner.Add(new FieldFilter("Critical", level), Operand.Or);
+				FilterGroup group = new FilterGroup();
+				group.Add(inner, Operand.And);
+				group.Add(new FieldFilter("w3wp", Program.Gumplication.Columns.GetColumnByName("Process")), Operand.And);
+				using (FilterForm form = new FilterForm())
+				{
+					form.FilterGridControl.FilterGroup = group;
+					form.Show();
+					DataGridView grid = Private<DataGridView>(form.FilterGridControl, "grid");
+					grid.ClearSelection();
+					grid.Rows[0].Selected = true;
+					Private<ToolStripItem>(form.FilterGridControl, "insertRowToolStripMenuItem").PerformClick();
+				}
+				return group;
+			});
+			Assert.Equal(3, root.Count);
+			Assert.Equal("", ((FieldFilter)root[0].Filter).FilterText);
+		}
+
+		[Fact]
+		public void AFormatGivenToTheFormatEditorBeforeItShowsKeepsItsColumnAndColours()
+		{
+			UlsColumn level = Program.Gumplication.Columns.GetColumnByName("Level");
+			UlsFormat forLevel = new UlsFormat(level, Color.Navy, Color.Yellow, new FilterGroup());
+			UlsFormat forRow = new UlsFormat((UlsColumn)null, null, Color.Aqua, new FilterGroup());
+			foreach (UlsFormat format in new[] { forLevel, forRow })
+			{
+				object[] shown = App.Ui(() =>
+				{
+					using (Form form = new Form())
+					{
+						FormattingControl control = new FormattingControl();
+						control.UlsFormat = format;
+						form.Controls.Add(control);
+						form.Show();
+						return new[] { "columnCombo", "foreColorCombo", "backColorCombo" }.Select(c => Private<ComboBox>(control, c).SelectedItem).ToArray();
+					}
+				});
+				Assert.Equal(new object[] { (object)format.Column ?? "[Entire Row]", (object)format.ForeColor ?? "[No Color]", format.BackColor }, shown);
+			}
+			Assert.Same(level, forLevel.Column);
 		}
 
 		[Fact]

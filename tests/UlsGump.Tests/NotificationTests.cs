@@ -1,3 +1,7 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using System.Reflection;
 using Xunit;
 
@@ -8,6 +12,11 @@ namespace UlsGump.Tests
 		static NotificationManager Manager
 		{
 			get { return Program.Gumplication.NotificationManager; }
+		}
+
+		static T Private<T>(object owner, string field)
+		{
+			return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}
 
 		/// <summary>Puts back the filter Program.Main sets at start (Level Assert or Critical).</summary>
@@ -27,12 +36,25 @@ namespace UlsGump.Tests
 				App.Line("00:00:04.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "Assert", "An assert"),
 				App.Line("00:00:05.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "High", "High one"),
 				App.Line("00:00:06.00", "w3wp.exe (0x1)", "0x0A", "SharePoint Foundation", "General", "ab01", "Critical", "Second critical"));
+			// The manager raises its events with its lock free.
+			object managerLock = typeof(NotificationManager).GetField("m_lock", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Manager);
+			bool lockHeld = false;
+			NotificationAddedDelegate added = n => lockHeld |= System.Threading.Monitor.IsEntered(managerLock);
+			Manager.NotificationAdded += added;
 			try
 			{
 				EntryListPage page = App.Open(log);
 
 				Notification[] notifications = Manager.Copy();
 				Assert.Equal(3, notifications.Length);
+				Assert.False(lockHeld);
+				// The list shows them, and once closed no longer follows the manager.
+				App.Call("ShowNotificationList");
+				NotificationListForm list = (NotificationListForm)App.Field("m_notificationForm");
+				Assert.Equal(3, App.Ui(() => Private<SafeListView>(list, "notificationList").VirtualListSize));
+				App.Ui(() => list.Close());
+				Delegate listChanged = (Delegate)typeof(NotificationManager).GetField("ListChanged", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Manager);
+				Assert.True(listChanged == null || !listChanged.GetInvocationList().Any(d => d.Target == list));
 				Assert.Equal(new[] { "First critical", "An assert", "Second critical" },
 					System.Array.ConvertAll(notifications, n => ((UlsEntryNotification)n).Entry.Message));
 				Assert.Equal("notify-three.log", notifications[1].Source);
@@ -51,8 +73,43 @@ namespace UlsGump.Tests
 			}
 			finally
 			{
+				Manager.NotificationAdded -= added;
 				App.CloseAllTabs();
 				App.Ui(() => { Manager.Clear(); ((System.Windows.Forms.ToolStripButton)App.Field("trackNotificationsButton")).Checked = false; });
+			}
+		}
+
+		[Fact]
+		public void LoadingAFilterFileThatHoldsNoGroupKeepsTheEditedFilter()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "ulsgump-tests", "field-only.ulsnfilter");
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllText(file, "<FilterFile><FieldFilter Column=\"Level\" Operation=\"Equals\" Text=\"High\" /></FilterFile>");
+			FilterGroup group = new FilterGroup();
+			group.Add(new FieldFilter("Critical", Program.Gumplication.Columns.GetColumnByName("Level")), Operand.Or);
+			GeneralFilterEditorForm editor = App.Ui(() => new GeneralFilterEditorForm { FilterGroup = group });
+			try
+			{
+				App.Ui(() => editor.Show());
+				IAsyncResult load = App.Form.BeginInvoke(new Action(() => Private<Button>(editor, "loadButton").PerformClick()));
+				// Mono's open dialog: the name typed into its file name box, then Open.
+				Form dialog = null;
+				App.WaitFor(() => (dialog = App.Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Open"))) != null);
+				App.Ui(() =>
+				{
+					dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+					((Button)dialog.AcceptButton).PerformClick();
+				});
+				Form warning = null;
+				App.WaitFor(() => (warning = App.Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm"))) != null);
+				App.Ui(() => warning.Close());
+				App.WaitFor(() => load.IsCompleted);
+
+				Assert.Same(group, App.Ui(() => editor.FilterGroup));
+			}
+			finally
+			{
+				App.Ui(() => editor.Dispose());
 			}
 		}
 
