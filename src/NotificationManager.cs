@@ -67,14 +67,7 @@ namespace UlsGump
         /// </summary>
         public bool AddIfDoesntExist(Notification notification)
         {
-            lock( m_lock )
-            {
-                if (m_hitNotifications.ContainsKey(notification))
-                {
-                    return true;
-                }
-            }
-            // Add raises the events outside the lock, and checks again under it.
+            // Add checks for the duplicate under the lock and raises the events outside it.
             return this.Add(notification);
         }
 
