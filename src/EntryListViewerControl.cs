@@ -794,7 +794,7 @@ namespace UlsGump
         private void correlationTreeView_AfterSelect(object sender, TreeViewEventArgs e)
         {
             if (this.m_CorrelationTreeFilter != null)
-                this.m_output.FilterGroupX.Remove(this.m_CorrelationTreeFilter);
+                this.m_output.FilterGroup.Remove(this.m_CorrelationTreeFilter);
 
             this.m_CorrelationTreeFilter = new FilterGroup();
 
@@ -824,7 +824,7 @@ namespace UlsGump
 
             // The OR group of correlation ids is combined by AND with the existing filters, and
             // Restart reapplies them.
-            this.m_output.FilterGroupX.Add(this.m_CorrelationTreeFilter, Operand.And);
+            this.m_output.FilterGroup.Add(this.m_CorrelationTreeFilter, Operand.And);
 
             Restart();
         }

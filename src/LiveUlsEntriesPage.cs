@@ -246,9 +246,9 @@ namespace UlsGump
             string pageText = this.Pump.Input.ShortName;
 
             string filterText = null;
-            if (Output != null && Output.FilterGroupX != null)
+            if (Output != null && Output.FilterGroup != null)
             {
-                filterText = this.Output.FilterGroupX.ToString();
+                filterText = this.Output.FilterGroup.ToString();
 
                 if (!String.IsNullOrEmpty(filterText))
                 {
@@ -287,7 +287,7 @@ namespace UlsGump
         internal void Initialize(FilterGroup filter)
         {
             m_output = CreatePumpOutput();
-            m_output.FilterGroupX = filter;
+            m_output.FilterGroup = filter;
             m_pump.AddOutput(m_output);
             // Handlers are attached after AddOutput, so entries the pump delivers in between do
             // not raise these events on this page.

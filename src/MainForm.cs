@@ -2566,7 +2566,7 @@ namespace UlsGump
 				return;
 				
 			UlsEntry entry = gump.SelectedUlsEntry;
-            FilterGroup filterGroup = gump.Output.FilterGroupX;
+            FilterGroup filterGroup = gump.Output.FilterGroup;
 			if (entry == null)
 				return;
 
@@ -2692,7 +2692,7 @@ namespace UlsGump
             if (entry == null)
                 return;
 
-            FilterGroup grp = page.Output.FilterGroupX;
+            FilterGroup grp = page.Output.FilterGroup;
 
             string fieldText = (string) item.Tag;
             bool encounteredOr = false;
@@ -2732,7 +2732,7 @@ namespace UlsGump
             if (entry == null)
                 return;
 
-            FilterGroup grp = page.Output.FilterGroupX;
+            FilterGroup grp = page.Output.FilterGroup;
 
             string fieldText = (string)item.Tag;
             FilterOperation op = this.Gumplication.FilterOperationFactoryCollection["Not Contains"].CreateFilterOperation("");
@@ -2809,7 +2809,7 @@ namespace UlsGump
 
             UlsEntry entry = page.SelectedUlsEntry;
             
-            LiveUlsEntriesPage newPage = this.AddEntryListGump(page.Pump, page.Output.FilterGroupX.Clone(), CurrentGump.TabColor);
+            LiveUlsEntriesPage newPage = this.AddEntryListGump(page.Pump, page.Output.FilterGroup.Clone(), CurrentGump.TabColor);
 
             newPage.Output.Restart();
 
@@ -2839,7 +2839,7 @@ namespace UlsGump
                 DialogResult res = form.ShowDialog(this);
                 if (res == DialogResult.OK)
                 {
-                    FilterGroup filter = page.Output.FilterGroupX;
+                    FilterGroup filter = page.Output.FilterGroup;
 
                     if (form.OpenInNewTab)
                     {

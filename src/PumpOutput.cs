@@ -58,7 +58,7 @@ namespace UlsGump
         /// a single filter), or no filter at all, is wrapped in a new group that then becomes the
         /// held filter, so callers that change the group in place change the filter applied.
         /// </summary>
-        public FilterGroup FilterGroupX
+        public FilterGroup FilterGroup
         {
             get
             {

@@ -47,7 +47,7 @@ namespace UlsGump.ExcelServer
                 cid = cid.Substring(0, 8);
                 cid += ".*";
                 FilterOperation operation = Gumplication.FilterOperationFactoryCollection["Regex Match"].CreateFilterOperation(cid);
-                gump.Output.FilterGroupX.Restrict(cid,
+                gump.Output.FilterGroup.Restrict(cid,
                     Program.Gumplication.Columns.GetColumnByName("Correlation"), operation);
                 gump.Output.Restart();
             }
@@ -90,7 +90,7 @@ namespace UlsGump.ExcelServer
                 cid = cid.Substring(cid.IndexOf('-') + 1, 9);
                 cid = @".*"+cid+@".*";
                 FilterOperation operation = Gumplication.FilterOperationFactoryCollection["Regex Match"].CreateFilterOperation(cid);
-                gump.Output.FilterGroupX.Restrict(cid,
+                gump.Output.FilterGroup.Restrict(cid,
                     Program.Gumplication.Columns.GetColumnByName("Correlation"), operation);
                 gump.Output.Restart();
             }
@@ -112,7 +112,7 @@ namespace UlsGump.ExcelServer
                 // The factory is looked up by its display name string, which must match
                 // FilterStringOperationFactory.FactoryName.
                 FilterOperation operation = Gumplication.FilterOperationFactoryCollection["Equals"].CreateFilterOperation(productValue);
-                gump.Output.FilterGroupX.Restrict(productValue,
+                gump.Output.FilterGroup.Restrict(productValue,
                     Program.Gumplication.Columns.GetColumnByName("Product"), operation);
                 gump.Output.Restart();
             }
@@ -135,7 +135,7 @@ namespace UlsGump.ExcelServer
 
                 // Restricts the message column to entries that do not contain the background task
                 // text, which hides them from the list.
-                gump.Output.FilterGroupX.Restrict(message,
+                gump.Output.FilterGroup.Restrict(message,
                     Program.Gumplication.Columns.GetColumnByName("Message"), operation);
                 gump.Output.Restart();
             }
@@ -184,7 +184,7 @@ namespace UlsGump.ExcelServer
                 return;
             }
             FilterOperation operation = Gumplication.FilterOperationFactoryCollection["Not Contains"].CreateFilterOperation("");
-            gump.Output.FilterGroupX.Restrict("50f7b00c",
+            gump.Output.FilterGroup.Restrict("50f7b00c",
                 Program.Gumplication.Columns.GetColumnByName("Correlation"), operation);
             gump.Output.Restart();
         }

@@ -209,7 +209,7 @@ namespace UlsGump.Tests
 					Assert.DoesNotContain(fields, f => f.IsChecked);
 					fields.First(f => f.Column.Name == "Process").IsChecked = true;
 
-					FilterGroup filter = page.Output.FilterGroupX;
+					FilterGroup filter = page.Output.FilterGroup;
 					LiveUlsEntriesPage target = page;
 					if (form.OpenInNewTab)
 					{

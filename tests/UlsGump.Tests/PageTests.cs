@@ -162,7 +162,7 @@ namespace UlsGump.Tests
 			Assert.NotSame(first, second);
 			Assert.Same(first.Pump, second.Pump);
 			Assert.Equal(first.TabColor, second.TabColor);
-			Assert.NotSame(first.Output.FilterGroupX, second.Output.FilterGroupX);
+			Assert.NotSame(first.Output.FilterGroup, second.Output.FilterGroup);
 			App.WaitFor(() => App.Ui(() => second.SelectedIndex) == 2);
 			Assert.Equal(6, App.Ui(() => second.Viewer.CurrentlyDisplayedCount));
 
@@ -474,7 +474,7 @@ namespace UlsGump.Tests
 		{
 			// What a new page by an item goes through: it is filled unrestricted, then refiltered.
 			EntryListPage page = OpenTry();
-			App.Ui(() => { page.Output.FilterGroupX.Restrict("demo.exe (0x1A2C)", Program.Gumplication.Columns.GetColumnByName("Process")); page.Output.Restart(); });
+			App.Ui(() => { page.Output.FilterGroup.Restrict("demo.exe (0x1A2C)", Program.Gumplication.Columns.GetColumnByName("Process")); page.Output.Restart(); });
 			App.WaitFor(() => App.Ui(() => page.Viewer.CurrentlyDisplayedCount) == 3);
 			Assert.Equal(0, App.Ui(() => page.Viewer.SafeListView.TopItem.Index));
 			App.CloseAllTabs();
