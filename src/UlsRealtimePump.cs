@@ -35,12 +35,12 @@ namespace UlsGump
                 // showing the raw directory text.
                 if (m_setup.UseLogs)
                 {
-                    Uri m_uri = null;
+                    Uri uri = null;
                     string result = null;
                     try
                     {
-                        m_uri = new Uri(m_setup.LogDirectory);
-                        result = "Uls Realtime Logs - " + (m_uri.IsUnc ? m_uri.Host : m_setup.LogDirectory);
+                        uri = new Uri(m_setup.LogDirectory);
+                        result = "Uls Realtime Logs - " + (uri.IsUnc ? uri.Host : m_setup.LogDirectory);
                     }
                     catch
                     {
@@ -169,10 +169,10 @@ To disable this feature, please set the 'Real time feed duration' to '0' in the 
              }
         }
 
-        public override bool Prepare(IWin32Window win, bool noUi)
+        public override bool Prepare(IWin32Window win, bool showUi)
         {
 
-            return base.Prepare(win, noUi);
+            return base.Prepare(win, showUi);
         }
 
         private string GetDefaultLogLocation()
@@ -260,8 +260,8 @@ To disable this feature, please set the 'Real time feed duration' to '0' in the 
                 bool readToEnd = true;
                 while (!fExit)
                 {
-                    string rtXmlFilename = filename;
-                    using (FileStream fileStream = new FileStream(rtXmlFilename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                    string openFilename = filename;
+                    using (FileStream fileStream = new FileStream(openFilename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     using (StreamReader sr = new StreamReader(fileStream))
                     {
                         if (readToEnd)
@@ -281,7 +281,7 @@ To disable this feature, please set the 'Real time feed duration' to '0' in the 
                         StringBuilder partial = new StringBuilder();
                         // Leaving this loop reopens the file whenever the newest file name
                         // changes.
-                        while (!fExit && filename == rtXmlFilename)
+                        while (!fExit && filename == openFilename)
                         {
                             long pos = fileStream.Position;
                             string row = ReadWholeLine(sr, partial);
