@@ -77,8 +77,7 @@ namespace UlsGump
         public void SetOperationFromFactory(FilterOperationFactory fac)
         {
 
-            FilterOperation fo = fac.CreateFilterOperation(this.FilterText);
-            this.FilterOperation = fo;
+            this.FilterOperation = fac.CreateFilterOperation(this.FilterText);
         }
 
 
@@ -89,8 +88,7 @@ namespace UlsGump
         public void SetOperationFromFactory()
         {
 
-            FilterOperation fo = this.FilterOperation.Factory.CreateFilterOperation( this.FilterText );
-            this.FilterOperation = fo;
+            this.FilterOperation = this.FilterOperation.Factory.CreateFilterOperation( this.FilterText );
         }
 
         public string FilterText
