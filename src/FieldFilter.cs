@@ -207,10 +207,10 @@ namespace UlsGump
                 this.Column = Program.Gumplication.Columns.GetColumnByName(columnName);
             }
             this.FilterText = top.GetAttribute(FilterTextAttribute);
-            columnName = top.GetAttribute(OperationNameAttribute);
+            string operationName = top.GetAttribute(OperationNameAttribute);
             // The operation attribute is looked up directly, so a missing or unknown name fails
             // here.
-            this.FilterOperation = Program.Gumplication.FilterOperationFactoryCollection[columnName].CreateFilterOperation(this.FilterText);
+            this.FilterOperation = Program.Gumplication.FilterOperationFactoryCollection[operationName].CreateFilterOperation(this.FilterText);
         }
 
         public override string XmlSerializationElement
