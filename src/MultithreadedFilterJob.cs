@@ -80,9 +80,7 @@ namespace UlsGump
             finally
             {
                 // Runs even when a worker throws, so DoJob never waits forever.
-                int outstandingThreadCount = Interlocked.Decrement(ref m_outstandingThreadCount);
-
-                if (outstandingThreadCount == 0)
+                if (Interlocked.Decrement(ref m_outstandingThreadCount) == 0)
                 {
                     m_event.Set();
                 }

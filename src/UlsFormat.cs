@@ -166,8 +166,7 @@ namespace UlsGump
         {
             // The column and colours are shared with the clone and only the filter is copied.
             // FilterGroup must be non-null here, or this throws.
-            UlsFormat clone = new UlsFormat(Column, ForeColor, BackColor, FilterGroup.Clone());
-            return clone;
+            return new UlsFormat(Column, ForeColor, BackColor, FilterGroup.Clone());
         }
 
         #region IXmlPersistence Members

@@ -200,7 +200,6 @@ namespace UlsGump
             // document order.
             this.Clear();
 
-            System.Xml.XmlDocument doc = top.OwnerDocument;
             System.Xml.XmlNodeList list = top.SelectNodes("Format");
 
             foreach (System.Xml.XmlElement element in list)
