@@ -25,7 +25,7 @@ namespace UlsGump
 			{
 				// Reference comparison, so assigning the same instance again fires no change
 				// event.
-				if ((Object)m_filter != (Object)value)
+				if (m_filter != value)
 				{
 					m_filter = value;
 					if (m_filter != null)
