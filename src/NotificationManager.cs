@@ -10,9 +10,6 @@ namespace UlsGump
     /// </summary>
     public class NotificationManager
     {
-        /// <summary>
-        /// IsFull compares against the literal 20, not this field.
-        /// </summary>
         internal int MaxItems = 20;
         private List<Notification> m_list = new List<Notification>();
         /// <summary>
@@ -75,7 +72,7 @@ namespace UlsGump
         {
             get
             {
-                return this.Count >= 20;
+                return this.Count >= MaxItems;
             }
         }
 
