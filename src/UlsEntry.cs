@@ -497,7 +497,7 @@ namespace UlsGump
             // same array, since CreateBufferedStringFacades stores it there.
             var threadParts = m_threadStaticParts;
             var dataPart = threadParts[0];
-            var correlationPart = threadParts[7];
+            var messagePart = threadParts[7];
 
             //Check for continuation
             if (dataPart.Length > 0 && dataPart[dataPart.Length - 1] == '*')
@@ -505,16 +505,16 @@ namespace UlsGump
                 this.IsNextPart = true;
                 dataPart.TrimAsteriskFromEnd();
                 // A continued message starts with "...", which is trimmed here.
-                if (correlationPart.StartsWith("..."))
+                if (messagePart.StartsWith("..."))
                 {
-                    correlationPart.TrimDotDotDotFromStart();
+                    messagePart.TrimDotDotDotFromStart();
                 }
             }
 
             //We are broken into pieces
-            if (correlationPart.EndsWith("..."))
+            if (messagePart.EndsWith("..."))
             {
-                correlationPart.TrimDotDotDotFromEnd();
+                messagePart.TrimDotDotDotFromEnd();
                 this.HasNextPart = true;
             }
 
