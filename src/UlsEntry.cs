@@ -719,7 +719,7 @@ namespace UlsGump
             while (true)
             {
                 var val = (Flags)m_flags;
-                var mask = val;
+                var expected = val;
                 if (set)
                 {
                     val |= bit;
@@ -729,8 +729,8 @@ namespace UlsGump
                     val = val & ~bit;
                 }
 
-                var original = Interlocked.CompareExchange(ref m_flags, (int)val, (int)mask);
-                if (original == (int)mask)
+                var original = Interlocked.CompareExchange(ref m_flags, (int)val, (int)expected);
+                if (original == (int)expected)
                 {
                     break;
                 }
