@@ -30,7 +30,7 @@ namespace UlsGump
         private List<CacheFileReader> m_readerList = new List<CacheFileReader>();
         LinkedList<UlsEntry> m_dataQueue = new LinkedList<UlsEntry>();
         object m_writingLock = new object();
-        int m_last = 0;
+        int m_maxQueueCount = 0;
 
         StringKeepaliveCache m_keepaliveStrings = new StringKeepaliveCache(10000);
 
@@ -140,9 +140,9 @@ namespace UlsGump
             {
                 this.m_dataQueue.AddLast(entry);
 
-                if (m_last < this.m_dataQueue.Count)
+                if (m_maxQueueCount < this.m_dataQueue.Count)
                 {
-                    m_last = this.m_dataQueue.Count;
+                    m_maxQueueCount = this.m_dataQueue.Count;
                 }
 
                 if (!m_writingToDisk)
