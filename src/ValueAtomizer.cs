@@ -17,7 +17,7 @@ namespace UlsGump
 		/// to avoid some memory association when lots of unique strings are being parsed in. Without
 		/// this, the same string is being allocated upwards of three times.
 		/// </summary>
-		Dictionary<StringFacade, String> m_ts = new Dictionary<StringFacade, String>();
+		Dictionary<StringFacade, String> m_pool = new Dictionary<StringFacade, String>();
 		/// <summary>
 		/// This is the simple lock guy
 		/// </summary>
@@ -41,12 +41,12 @@ namespace UlsGump
 			// The lookup and the Add run under one lock, as in the string overload below.
 			lock (m_lock)
 			{
-				if(!m_ts.TryGetValue(st, out ret))
+				if(!m_pool.TryGetValue(st, out ret))
 				{
 					// The facade is only turned into a real string on a miss, so a value already
 					// pooled costs no allocation.
 					ret = st.ToString();
-					m_ts.Add(st.GetMemoryOptimized(), ret);
+					m_pool.Add(st.GetMemoryOptimized(), ret);
 				}
 			}
 
@@ -65,9 +65,9 @@ namespace UlsGump
 			{
 				// First caller wins: the instance passed in becomes the pooled one and later equal
 				// values return it.
-				if (!m_ts.TryGetValue(part, out ret))
+				if (!m_pool.TryGetValue(part, out ret))
 				{
-					m_ts.Add(part, val);
+					m_pool.Add(part, val);
 					ret = val;
 				}
 			}
@@ -84,8 +84,8 @@ namespace UlsGump
 			string[] vals;
 			lock (m_lock)
 			{
-				vals = new string[m_ts.Values.Count];
-				m_ts.Values.CopyTo(vals, 0);
+				vals = new string[m_pool.Values.Count];
+				m_pool.Values.CopyTo(vals, 0);
 			}
 			return vals;
 		}
