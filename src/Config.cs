@@ -211,8 +211,7 @@ namespace UlsGump
         {
             // The path is evaluated relative to the Settings element, so a bare tag name finds a
             // direct child. Returns null when the match is not an element.
-            XmlElement elem = Top.SelectSingleNode(path) as XmlElement;
-            return elem;
+            return Top.SelectSingleNode(path) as XmlElement;
         }
 
         /// <summary>

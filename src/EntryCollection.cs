@@ -374,8 +374,7 @@ namespace UlsGump
         /// <returns>An enumerator</returns>
         public IEnumerator<UlsEntry> GetEnumerator()
         {
-            IEnumerable<UlsEntry> entryCollection = GetEnumerable();
-            return entryCollection.GetEnumerator(); 
+            return GetEnumerable().GetEnumerator();
         }
 
         #endregion

@@ -86,8 +86,7 @@ namespace UlsGump
 
         public override string ToString()
         {
-            string result = m_cacheFile.GetReader().ReadString(m_start, m_byteCount, m_encoding);
-            return result;
+            return m_cacheFile.GetReader().ReadString(m_start, m_byteCount, m_encoding);
         }
 
         public override StringFacade Clone()

@@ -25,8 +25,7 @@ namespace UlsGump
             if (!string.IsNullOrEmpty(name)) {
                 name = '\\' + name;
             }
-            RegistryKey result = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\UlsViewer" + name);
-            return result;
+            return Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\UlsViewer" + name);
         }
 
         internal static class Options {
@@ -77,8 +76,7 @@ namespace UlsGump
 
         internal static void SetValue(string key, string valueName, bool value) {
             using (RegistryKey regKey = GetBaseKey(key)) {
-                int intVal = value ? 1 : 0;
-                regKey.SetValue(valueName, intVal);
+                regKey.SetValue(valueName, value ? 1 : 0);
             }
         }
 

@@ -335,8 +335,7 @@ namespace UlsGump
                     AddMissingCustomColumns();
                     // Custom columns begin at column index 10, so index 12 maps to
                     // m_customColumnsInfo[2].
-                    var ci = m_customColumnsInfo[col.ColumnIndex - 10];
-                    val = ci.GetActualValue(this);
+                    val = m_customColumnsInfo[col.ColumnIndex - 10].GetActualValue(this);
                 }
             }
             if (String.IsNullOrEmpty(val))
@@ -932,8 +931,7 @@ namespace UlsGump
                     sp += 2;
                 }
 
-                int retVal = hash1 + (hash2 * 1566083941);
-                return retVal;
+                return hash1 + (hash2 * 1566083941);
             }
         }
 

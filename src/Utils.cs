@@ -85,8 +85,7 @@ EndFragment:{3:00000000}
         /// </summary>
         public static IEnumerable<Color> GetColors()
         {
-            Type t = typeof(Color);
-            PropertyInfo[] properties = t.GetProperties(BindingFlags.Public | BindingFlags.Static);
+            PropertyInfo[] properties = typeof(Color).GetProperties(BindingFlags.Public | BindingFlags.Static);
             foreach (PropertyInfo info in properties)
             {
                 if (info.PropertyType != typeof(Color))
@@ -174,12 +173,10 @@ EndFragment:{3:00000000}
 
         public static String TimeSpanToString(TimeSpan span)
         {
-            string result = "";
             // Hours are the total, so they are not limited to 24. For example, 26 h 3 m 4.5 s
             // prints as "26:03:04.500".
-            result = String.Format("{0}:{1:D2}:{2:D2}.{3:D3}",
+            return String.Format("{0}:{1:D2}:{2:D2}.{3:D3}",
                 (int)span.TotalHours, span.Minutes, span.Seconds, span.Milliseconds);
-            return result;
         }
 
         public static bool UseLightForeground(Color color)
@@ -212,8 +209,7 @@ EndFragment:{3:00000000}
         public static string ZoomToString(double d)
         {
             // The value is truncated, not rounded. For example, 1.239 prints as "123%".
-            string result = String.Format("{0}%", (int)(d * 100));
-            return result;
+            return String.Format("{0}%", (int)(d * 100));
         }
 
         public static string GetColumnName(UlsGump.Column.UlsColumn currentColumn)
