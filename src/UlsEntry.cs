@@ -635,7 +635,7 @@ namespace UlsGump
         /// </summary>
         public string[] ReadFromMiniUlsLine(string[] parts)
         {
-            string[] retVal = new string[9];
+            string[] retVal = new string[PartCount];
             retVal[0] = parts[0];
             retVal[5] = parts[1];
             retVal[6] = parts[2];
