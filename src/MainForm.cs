@@ -1421,12 +1421,12 @@ namespace UlsGump
             item.Column = column;
             item.Click += new EventHandler(QuickFilterSubItemClick);
 
-            QuickFilterMenuItem item2 = new QuickFilterMenuItem();
-            quickFilterHideToolStripMenuItem.DropDownItems.Add(item2);
-            item2.Name = column.Name;
-            item2.Text = column.Text;
-            item2.Column = column;
-            item2.Click += new EventHandler(QuickFilterHideSubItemClick);
+            QuickFilterMenuItem hideItem = new QuickFilterMenuItem();
+            quickFilterHideToolStripMenuItem.DropDownItems.Add(hideItem);
+            hideItem.Name = column.Name;
+            hideItem.Text = column.Text;
+            hideItem.Column = column;
+            hideItem.Click += new EventHandler(QuickFilterHideSubItemClick);
         }
 
         /// <summary>
@@ -2157,11 +2157,11 @@ namespace UlsGump
         /// </summary>
         private void closeTabToolbarButton_Click(object sender, System.EventArgs e)
         {
-            GumpPage parent = this.CurrentGump;
-            if (parent == null)
+            GumpPage page = this.CurrentGump;
+            if (page == null)
                 return;
 
-            parent.Dispose();
+            page.Dispose();
         }
 
         private void mainTabControl_ControlAdded(object sender, ControlEventArgs e)
@@ -2194,9 +2194,9 @@ namespace UlsGump
             filterForm.NewPageOptionEnabled = false;
             filterForm.RestartFiltering = m_restartFiltering;
 
-            DialogResult form = filterForm.ShowDialog(this);
+            DialogResult result = filterForm.ShowDialog(this);
 
-            if (form == DialogResult.OK)
+            if (result == DialogResult.OK)
             {
                 // The "restart filtering" choice is remembered for the next time the dialog opens.
                 m_restartFiltering = filterForm.RestartFiltering;
@@ -3033,8 +3033,8 @@ namespace UlsGump
             {
                 if (this.notifyIcon.Tag is Notification)
                 {
-                    Notification no = this.notifyIcon.Tag as Notification;
-                    no.Activate();
+                    Notification notification = this.notifyIcon.Tag as Notification;
+                    notification.Activate();
                 }
             }
         }
@@ -3485,18 +3485,18 @@ namespace UlsGump
             if (toolStripSelectFilter.SelectedIndex == -1)
                 return;
 
-            string selectedIndex = (string)toolStripSelectFilter.Items[toolStripSelectFilter.SelectedIndex];
+            string selectedFile = (string)toolStripSelectFilter.Items[toolStripSelectFilter.SelectedIndex];
             
-            if (string.IsNullOrEmpty(selectedIndex))
+            if (string.IsNullOrEmpty(selectedFile))
             {
                 FilterGroup emptyFilter = new FilterGroup();
                 filterGump.ResetFilter(emptyFilter, true);
                 return;
             } 
             
-            selectedIndex = System.IO.Path.Combine(Config.MyGumpDirectory, selectedIndex + ".ulsfilter");
+            selectedFile = System.IO.Path.Combine(Config.MyGumpDirectory, selectedFile + ".ulsfilter");
             
-            FilterBase filter = Utils.LoadFilterFile(selectedIndex);
+            FilterBase filter = Utils.LoadFilterFile(selectedFile);
 
             filterGump.ResetFilter(filter, true);
         }
@@ -3512,15 +3512,15 @@ namespace UlsGump
                 return;
             }
 
-            string selectedIndex = (string)toolStripSelectFormat.Items[toolStripSelectFormat.SelectedIndex];
-            if (string.IsNullOrEmpty(selectedIndex))
+            string selectedFile = (string)toolStripSelectFormat.Items[toolStripSelectFormat.SelectedIndex];
+            if (string.IsNullOrEmpty(selectedFile))
             {
                 ResetFormats(fc);
                 return;
             }
             
-            selectedIndex = System.IO.Path.Combine(Config.MyGumpDirectory, selectedIndex + ".ulsformat");
-            Utils.LoadFormatFile(selectedIndex, fc);
+            selectedFile = System.IO.Path.Combine(Config.MyGumpDirectory, selectedFile + ".ulsformat");
+            Utils.LoadFormatFile(selectedFile, fc);
             ResetFormats(fc);
         }
 
