@@ -1591,9 +1591,7 @@ namespace UlsGump
 
                 foreach (GumpPage page in MainTab.TabPages)
                 {
-                    TabColor work = page.TabColor;
-
-                    if (work.Equals(color))
+                    if (page.TabColor.Equals(color))
                     {
                         used = true;
                     }
@@ -1824,15 +1822,13 @@ namespace UlsGump
         /// </summary>
         private void BuildListContextMenu()
         {
-            ToolStripMenuItem colorColumn = autoColorColumnToolStripMenuItem;
-
             foreach (UlsColumn column in Gumplication.Columns)
             {
                 ToolStripMenuItem item = new ToolStripMenuItem(column.Name);
                 item.Click += new EventHandler(autoColorColumnClicked);
                 item.Tag = column;
                 item.Text = column.Text;
-                colorColumn.DropDownItems.Add(item);
+                autoColorColumnToolStripMenuItem.DropDownItems.Add(item);
             }
 
             Color[] colors = new Color[]{ Color.Red, Color.Salmon, Color.Orange, Color.Yellow,
@@ -2539,12 +2535,10 @@ namespace UlsGump
                 using (Brush foregroundBrush = new SolidBrush(tabColor.ForeColor == null ? page.ForeColor : (Color)tabColor.ForeColor))
                 {
                     e.Graphics.FillRectangle(backgroundBrush, e.Bounds);
-                    Rectangle r = e.Bounds;
-                    float xpos = r.Left;
-                    Rectangle r2 = e.Bounds;
+                    float xpos = e.Bounds.Left;
                     // The text starts 3 pixels below the tab top and is centred horizontally
                     // without wrapping.
-                    float ypos = r2.Top + 3;
+                    float ypos = e.Bounds.Top + 3;
                     StringFormat sf = new StringFormat();
                     RectangleF layout = new RectangleF(xpos, ypos, e.Bounds.Width, e.Bounds.Height - 3);
                     sf.Alignment = StringAlignment.Center;
@@ -3570,8 +3564,7 @@ namespace UlsGump
         /// </summary>
         private void UpdateFilterGroupByLevelFilter(FilterGroup group)
         {
-            IHasModifiableFilter gump = this.CurrentGump as IHasModifiableFilter;
-            LiveUlsEntriesPage.LevelFilterFlags filters = (gump as LiveUlsEntriesPage).LevelFilters;
+            LiveUlsEntriesPage.LevelFilterFlags filters = (this.CurrentGump as LiveUlsEntriesPage).LevelFilters;
 
             UpdateFilterInGroup(group, "VerboseEx", (filters & UlsGump.LiveUlsEntriesPage.LevelFilterFlags.VerboseEx) != 0);
             UpdateFilterInGroup(group, "Verbose", (filters & UlsGump.LiveUlsEntriesPage.LevelFilterFlags.Verbose) != 0);
@@ -3815,8 +3808,7 @@ namespace UlsGump
                     }
                 }
 
-                List<UlsEntry> selectedEntries = new List<UlsEntry>(selector.GetSelectedEntries());
-                entries = selectedEntries;                
+                entries = new List<UlsEntry>(selector.GetSelectedEntries());
             }
 
             if (entries == null)
@@ -3835,8 +3827,7 @@ namespace UlsGump
 
         private DialogResult WarnOnGroupedSize(int SizeWarning)
         {
-            DialogResult res = Utils.MessageBox(this, "Grouped View can be very slow with too many items. Are you sure you want to use it?", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question);
-            return res;
+            return Utils.MessageBox(this, "Grouped View can be very slow with too many items. Are you sure you want to use it?", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question);
         }
 
         internal void ActivateGump(GumpPage page)
@@ -3851,8 +3842,7 @@ namespace UlsGump
             {
                 // A page that implements IStatusBarUser was given a MainFormStatusBar in
                 // AddGumpPage, so the cast holds for pages added there.
-                MainFormStatusBar bar = (MainFormStatusBar)statusUser.StatusBar;
-                m_activeStatusBar = bar;
+                m_activeStatusBar = (MainFormStatusBar)statusUser.StatusBar;
             }
             else
             {
