@@ -703,7 +703,7 @@ namespace UlsGump
 
         public void AutoFormatColumn(UlsColumn column)
         {
-            ProgressForm2 progress = new ProgressForm2();
+            BackgroundWorkerProgressForm progress = new BackgroundWorkerProgressForm();
             progress.Text = "Analyzing columns...";
             progress.CanCancel = true;
             progress.ProgressChanged += new EventHandler<ProgressChangedEventArgs>(AutoFormatProgress_ProgressChanged);
@@ -736,7 +736,7 @@ namespace UlsGump
 
         void AutoFormatProgress_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            ProgressForm2 progress = (ProgressForm2)sender;
+            BackgroundWorkerProgressForm progress = (BackgroundWorkerProgressForm)sender;
             AutoFormatSupport support = (AutoFormatSupport)progress.RunState;
 
             int count = 0;
@@ -790,7 +790,7 @@ namespace UlsGump
             // Matching ignores case, so "Foo" and "FOO" count as one value and share one colour.
             // The first spelling seen is the one kept.
             Dictionary<string, string> dic = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-            ProgressForm2 progress = (ProgressForm2)sender;
+            BackgroundWorkerProgressForm progress = (BackgroundWorkerProgressForm)sender;
             AutoFormatSupport support = (AutoFormatSupport)e.Argument;
 
             EntryCollection collection = Output.EntryCollection;
@@ -847,7 +847,7 @@ namespace UlsGump
 
         private void AutoFormatProgress_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            ProgressForm2 form = (ProgressForm2)sender;
+            BackgroundWorkerProgressForm form = (BackgroundWorkerProgressForm)sender;
             // Progress 0 is also used by text-only reports, so it never resets the bar. Only a
             // non-empty state changes the label.
             if (e.ProgressPercentage != 0)

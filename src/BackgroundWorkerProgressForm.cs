@@ -10,7 +10,7 @@ namespace UlsGump
     /// its argument. Cancel asks the worker to stop and closes the window at once; after that no
     /// further progress or completion is raised.
     /// </summary>
-    public class ProgressForm2 : Form
+    public class BackgroundWorkerProgressForm : Form
     {
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label detailsLabel;
@@ -25,7 +25,7 @@ namespace UlsGump
         public event EventHandler<DoWorkEventArgs> DoWork;
         public event EventHandler<RunWorkerCompletedEventArgs> RunWorkerCompleted;
 
-        public ProgressForm2()
+        public BackgroundWorkerProgressForm()
         {
             InitializeComponent();
         }
