@@ -250,9 +250,7 @@ namespace UlsGump
             else
             {
                 UlsEntry e = m_output.EntryCollection[itemIndex];
-                string[] text = e.GetStringParts();
-
-                item = new ListViewItem(text);
+                item = new ListViewItem(e.GetStringParts());
                 if (e.IsBookmarked)
                     item.ImageIndex = BookmarkIconIndex;
 
@@ -345,8 +343,7 @@ namespace UlsGump
                 int index = SelectedIndex;
                 if (index == -1)
                     return null;
-                UlsEntry item = m_output.EntryCollection[index];
-                return item;
+                return m_output.EntryCollection[index];
             }
         }
 
@@ -419,8 +416,7 @@ namespace UlsGump
             {
                 if (index >= 0 && index < Output.EntryCollection.Count)
                 {
-                    UlsEntry entry = Output.EntryCollection[index];
-                    yield return entry;
+                    yield return Output.EntryCollection[index];
                 }
             }
         }
@@ -581,8 +577,7 @@ namespace UlsGump
             // Only the tab-separated text goes to the clipboard. The HTML table is built but never
             // placed there.
             Clipboard.Clear();
-            string text = textSb.ToString();
-            Clipboard.SetData(DataFormats.Text, text);
+            Clipboard.SetData(DataFormats.Text, textSb.ToString());
         }
 
         #region IBookmark Members

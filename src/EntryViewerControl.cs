@@ -115,8 +115,7 @@ namespace UlsGump
                 {
                     return null;
                 }
-                Page result = control.Tag as Page;
-                return result;
+                return control.Tag as Page;
             }
 
             public RadioButton RadioButton
