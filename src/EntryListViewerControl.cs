@@ -1192,7 +1192,7 @@ namespace UlsGump
             internal ListViewOutput(EntryListViewerControl control)
             {
                 m_control = control;
-                m_entriesUpdateCall = new AsyncUICall(m_control as System.Windows.Forms.Control);
+                m_entriesUpdateCall = new AsyncUICall(m_control);
             }
 
             protected override void EntryCollectionUpdated()
