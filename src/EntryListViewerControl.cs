@@ -23,7 +23,7 @@ namespace UlsGump
         private System.Windows.Forms.ListViewItem[] m_cachedItems;
         private int m_firstCachedItem = -1;
         private string m_hightlightText;
-        private int m_highlightSubItem = -1;
+        private int m_highlightSubItem = InvalidSubItemIndex;
         private SmartHighlightMethod m_highlight;
         const int InvalidSubItemIndex = -1;
         private static readonly Color HightlightColor = Color.Yellow;
