@@ -690,18 +690,18 @@ namespace UlsGump
 
                 if (currlvi != null)
                 {
-                    ListViewItem.ListViewSubItem subA = currlvi.GetSubItemAt(e.X, e.Y);
-                    if (subA != null)
+                    ListViewItem.ListViewSubItem hoveredSubItem = currlvi.GetSubItemAt(e.X, e.Y);
+                    if (hoveredSubItem != null)
                     {
                         for (int i = 0; i < currlvi.SubItems.Count; i++)
                         {
-                            if (currlvi.SubItems[i] == subA)
+                            if (currlvi.SubItems[i] == hoveredSubItem)
                             {
                                 m_highlightSubItem = i;
                                 break;
                             }
                         }
-                        m_hightlightText = subA.Text;
+                        m_hightlightText = hoveredSubItem.Text;
                     }
                 }
 
