@@ -83,9 +83,9 @@ namespace UlsGump.Addin
                 throw new AddinLoadErrorException(string.Format("Could not load Assembly {0}.", assemblyName), e);
             }
 
-            AssemblyWrapper wrapper2 = new AssemblyWrapper(nativeAssembly);
-            this.Add(wrapper2);
-            return wrapper2;
+            AssemblyWrapper newWrapper = new AssemblyWrapper(nativeAssembly);
+            this.Add(newWrapper);
+            return newWrapper;
         }
 
         public void Add(AssemblyWrapper wrapper)
