@@ -70,8 +70,7 @@ namespace UlsGump
 				{
 				}
 			}
-			DialogResult dialogResult = this.openFileDialog.ShowDialog(this);
-			if (dialogResult == DialogResult.OK)
+			if (this.openFileDialog.ShowDialog(this) == DialogResult.OK)
 			{
 				this.FileName = this.openFileDialog.FileName;
 			}

@@ -391,8 +391,7 @@ namespace UlsGump
         // The selection can include the new-row placeholder, which has no filter and is skipped.
         if( dgvIndex >= 0 && dgvIndex < Rows.Count ) // New row is also selected
         {
-          FilterGridControlRow row = Rows[r.Index];
-          yield return row;
+          yield return Rows[r.Index];
         }
       }
     }
@@ -406,8 +405,7 @@ namespace UlsGump
       if( dgvIndex < 0 || dgvIndex >= Rows.Count ) // New row is also selected
         return null; // Not supported at the moment
 
-      FilterGridControlRow gridRow = Rows[dgvIndex];
-      return gridRow;
+      return Rows[dgvIndex];
     }
 
     private void contextMenu_Opening( object sender, CancelEventArgs e )
@@ -560,8 +558,7 @@ namespace UlsGump
     private void grid_NewRowNeeded( object sender, DataGridViewRowEventArgs e )
     {
       // The filter is kept until RowsAdded, which is where it gets attached to the group.
-      FieldFilter filter = CreateNewFieldFilter();
-      m_newFilter = filter;
+      m_newFilter = CreateNewFieldFilter();
     }
 
     static FieldFilter CreateNewFieldFilter()

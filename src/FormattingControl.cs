@@ -241,8 +241,7 @@ namespace UlsGump
                 sampleLabel.BackColor = Color.White;
             }
 
-            Color foreColor = Utils.UseLightForeground(sampleLabel.BackColor) ? Color.White : Color.Black;
-            sampleLabel.ForeColor = foreColor;
+            sampleLabel.ForeColor = Utils.UseLightForeground(sampleLabel.BackColor) ? Color.White : Color.Black;
         }
         /// <summary>
         /// Updates the formatting colors depending on the current state of the controls.

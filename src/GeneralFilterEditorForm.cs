@@ -174,8 +174,7 @@ namespace UlsGump
 
         private void saveAsButton_Click(object sender, EventArgs e)
         {
-            DialogResult dr = saveFileDialog.ShowDialog(this);
-            if (dr == DialogResult.OK)
+            if (saveFileDialog.ShowDialog(this) == DialogResult.OK)
             {
                 Utils.SaveFilterFile(saveFileDialog.FileName, FilterGroup);
             }
@@ -183,8 +182,7 @@ namespace UlsGump
 
         private void loadButton_Click(object sender, EventArgs e)
         {
-            DialogResult dr = openFileDialog.ShowDialog(this);
-            if (dr == DialogResult.OK)
+            if (openFileDialog.ShowDialog(this) == DialogResult.OK)
             {
                 FilterBase filterBase = Utils.LoadFilterFile(openFileDialog.FileName);
                 // Filter files can hold other FilterBase types, and only a FilterGroup fits this

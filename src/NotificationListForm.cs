@@ -100,9 +100,7 @@ namespace UlsGump
                 itemStrings = new string[2] { "Error", exc.ToString() };
             }
 
-            System.Windows.Forms.ListViewItem item = new ListViewItem(itemStrings);
-
-            e.Item = item;
+            e.Item = new ListViewItem(itemStrings);
         }
 
         private void NotificationListForm_Load(object sender, EventArgs e)
