@@ -9,7 +9,7 @@ using Xunit;
 namespace UlsGump.Tests
 {
 	/// <summary>
-	/// The jobs of a tab page (JOBS.md §C, §E, §F): each runs through MainForm's own menu
+	/// What a tab page offers: each test runs through MainForm's own menu
 	/// handlers on a page opened as File > Open opens it.
 	/// </summary>
 	public class PageTests
